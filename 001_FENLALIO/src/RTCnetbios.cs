@@ -3,10 +3,7 @@ using System.Net.Sockets;
 using System.Windows.Forms;
 using System.IO;
 using LibraryConstants;
-using LibraryClocks;
 using LibraryNumerex;
-using LibraryDayPlan;
-using LibraryGroups;
 
 namespace FENLALIO
 {

@@ -32,7 +32,7 @@ namespace FENLALIO
 
             // NodeDefaults, NodeAnnuals and NodeDayplans are read right after this call, so it
             // must stay before the bit 8, 16 and 32 checks.
-            DrawMainTree(NodeClock, false);
+            DrawMainTree(NodeClock);
             if ((err & 8) == 0)
                 NodeDefaults.StateImageIndex = 1;
             else

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
+using LibraryConstants;
 
 namespace FENLALIO
 {
@@ -264,6 +265,14 @@ namespace FENLALIO
             get {
                 return _readtime;
             }
+
+            set {
+                _readtime = value;
+            }
+        }
+
+        public bool MatchLocation(int mg, int gp, int loc) {
+            return (mg == MasterGroupNumber) && (gp == GroupNumber) && (loc == LocationNumber);
         }
 
         public List<DayPlan> theDayPlans {

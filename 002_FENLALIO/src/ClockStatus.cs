@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using LibraryConstants;
 using System.Linq;
-using LibraryDayPlan;
 
 namespace FENLALIO
 {

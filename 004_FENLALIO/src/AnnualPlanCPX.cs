@@ -5,6 +5,7 @@ namespace FENLALIO
     using System.IO;
 
     using System.Windows.Forms;
+    using LibraryConstants;
 
     /// <summary>
     /// A dated entry that maps a single date or a date range to a day plan. Day plan 0 with a range
@@ -196,6 +197,11 @@ namespace FENLALIO
             else this.DayPlanName = "DayPlan " + dpn;
         }
 
+        public AnnualPlanCPX( int dpn, DateTime start, DateTime end )
+            : this( 0, 0, (byte)dpn, start, end )
+        {
+        }
+
         public AnnualPlanCPX( AnnualPlanCPX ap )
             : base( ap.MasterGroupNumber, ap.GroupNumber )
         {
@@ -383,6 +389,11 @@ namespace FENLALIO
             }
             datePlan = new TreeNode( cmt );
             return datePlan;
+        }
+
+        public string ListString
+        {
+            get { return DrawMainTree().Text; }
         }
     }
 

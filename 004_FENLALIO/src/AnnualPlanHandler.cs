@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using LibraryConstants;
 
 /*Annual Plan: (22 bytes)   four "entries" for Annual plans
 **  enabled|plan#  byte [0]   Bit 7 = 1 = ACTIVE else Not Enabled
@@ -187,7 +188,14 @@ namespace FENLALIO
             theAnnualPlans.Add(ap2);
         }
 
-        
+
+        /// <summary>
+        /// Add an annual plan at its slot of the clock's annual table, keeping the list in slot order
+        /// </summary>
+        public void AddAnnualPlan(int slot, System.DateTime start, System.DateTime end, int dpn) {
+            theAnnualPlans.Insert(Math.Min(slot, theAnnualPlans.Count), new AnnualPlanCPX(dpn, start, end));
+        }
+
         /// <summary>
         /// Get the planned DayPlan for a date time. If the given date is within a VacationPlan, return that plan num. 
         /// If not return the DayPlanNumber for the date.

@@ -6,6 +6,7 @@ namespace FENLALIO
     using System.Windows.Forms;
 
     using System.IO;
+    using LibraryConstants;
 
     /// <summary>
     /// A numbered day plan with its ordered switching steps. Numbers 0 and 100 are both named
@@ -221,6 +222,11 @@ namespace FENLALIO
             {
                 sr.WriteLine( "DayPlanName," + DayPlanNumber + "," + GroupNumber + "," + MasterGroupNumber + "," + DayPlanName + "" );
             }
+        }
+
+        public void Sort()
+        {
+            theSteps.Sort( new StepComparer() );
         }
 
         public void DeleteStep()

@@ -6,6 +6,7 @@ namespace FENLALIO
     using System.IO;
 
     using System.Windows.Forms;
+    using LibraryConstants;
 
     /// <summary>
     /// Day plan number for each weekday, indexed 0 = Sunday to 6 = Saturday, matching DayOfWeek.

@@ -5,6 +5,7 @@ namespace FENLALIO
     using System.Windows.Forms;
 
     using System.IO;
+    using LibraryConstants;
 
     /// <summary>
     /// One switching time in a day plan. An hour of -1 marks an empty step, which IsValid reports
@@ -144,6 +145,11 @@ namespace FENLALIO
         {
             DateTime t = new DateTime( 2000, 12, 25, _hour, _minute, 0 );
             return t;
+        }
+
+        public DateTime StepTime
+        {
+            get { return GetTime(); }
         }
 
         /// <summary>

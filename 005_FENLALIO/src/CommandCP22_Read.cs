@@ -3,9 +3,9 @@ using System;
 using System.Windows.Forms;
 using System.Net.Sockets;
 using System.Net;
-using LibraryClocks;
 using System.Collections.Generic;
 using LibraryNumerex;
+using LibraryConstants;
 
 // Time Commands
 

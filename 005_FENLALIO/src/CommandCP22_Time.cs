@@ -2,6 +2,7 @@ using System;
 
 using System.Windows.Forms;
 using System.Net.Sockets;
+using LibraryConstants;
 
 // Time Commands
 

@@ -1,7 +1,17 @@
+using System;
+using System.Windows.Forms;
+using LibraryConstants;
+
 namespace FENLALIO
 {
 	public class CommandCPR : CommandSYLAVIO
 	{
+		// A received CPR page, its length so far, its expected length and when it came in.
+		protected char[] theASCIIBuffer = new char[2000];
+		protected int theASCIIBufferIDX;
+		protected int CommandLength;
+		protected DateTime RecieveTime;
+
 		public CommandCPR(MasterGroup mg) : base(mg)
 		{ }
 		public CommandCPR(Group gp) : base(gp)
@@ -17,6 +27,45 @@ namespace FENLALIO
 		//! I always overide these in child classes are not all of them abstract and truly virtual
 		public override int GetCommand(byte[] tc)
 		{ return 0; }
+
+		/// <summary>
+		/// Keeps the page received so far and the time it came in; the page types decide when it is
+		/// complete.
+		/// </summary>
+		public override int IsValid(char[] tc, int ct)
+		{
+			theASCIIBufferIDX = Math.Min(ct, theASCIIBuffer.Length);
+			Array.Copy(tc, theASCIIBuffer, theASCIIBufferIDX);
+			RecieveTime = DateTime.Now;
+			return 0;
+		}
+
+		/// <summary>
+		/// A page ends with '#' and the four check characters that GetEnd computes over everything
+		/// before them.
+		/// </summary>
+		public bool PassCRC(char[] tc, int ct)
+		{
+			if (ct < 5) return false;
+			byte[] s = new byte[ct];
+			for (int i = 0; i < ct - 4; i++)
+				s[i] = (byte)tc[i];
+			GetEnd(s, ct - 4);
+			for (int i = ct - 4; i < ct; i++)
+				if (s[i] != (byte)tc[i]) return false;
+			return true;
+		}
+
+		public string GetASCIICommand()
+		{
+			return new string(theASCIIBuffer, 0, theASCIIBufferIDX);
+		}
+
+		public virtual void DrawMainTree(TreeView tv, TreeNode tn)
+		{ }
+
+		public virtual void HandleLocation(ref Location tl)
+		{ }
 		//**************************************************************************
 
 		public int GetPrefix(byte[] s, int idx, char cl)

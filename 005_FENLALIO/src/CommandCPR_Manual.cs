@@ -1,3 +1,5 @@
+using LibraryConstants;
+
 namespace FENLALIO
 {
     public class CommandCPR_Manual : CommandCPR

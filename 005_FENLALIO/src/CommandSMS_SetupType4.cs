@@ -1,3 +1,5 @@
+using LibraryConstants;
+
 namespace FENLALIO
 {
 	// X000G =system setup indicated by gg

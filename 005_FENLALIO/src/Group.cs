@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using FENLALIO;
+using LibraryConstants;
 
 namespace FENLALIO
 {

@@ -90,7 +90,7 @@ namespace FENLALIO
             // Only page type 'a' (offset 0) clears the stored annual plan, so later pages 'b', 'c'
             // add to the entries page 'a' started.
             if (AnnualOffset == 0)
-                tl.GetReadClock().theAP.Delete(); // delete and erase the current annual plan
+                tl.GetReadClock().theAP.ClearData(); // delete and erase the current annual plan
             for (int i = 0; i < 12; i++)
             {
                 if (theASCIIBuffer[7 + 7 * i] != '*')

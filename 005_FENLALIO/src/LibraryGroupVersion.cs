@@ -1,6 +1,9 @@
-using System.Windows.Forms;
-using LibraryClocks;
+using System;
 
 namespace FENLALIO
 {
+    public class LibraryGroupVersion
+    {
+        public static String theVersion = "LibraryGroup.dll Version 1.0";
+    }
 }

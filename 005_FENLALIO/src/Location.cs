@@ -1,4 +1,3 @@
-using LibraryClocks;
 using System;
 using System.IO;
 using System.Windows.Forms;
@@ -583,10 +582,5 @@ namespace FENLALIO
 
         }
 
-    }
-
-    public class LibraryGroupVersion
-    {
-        public static String theVersion = "LibraryGroup.dll Version 1.0";
     }
 }
