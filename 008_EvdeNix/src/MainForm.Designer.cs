@@ -50,10 +50,12 @@ namespace EvdeNix
             this.groupBox6 = new System.Windows.Forms.GroupBox();
             this.checkBoxDHCP = new System.Windows.Forms.CheckBox();
             this.buttonCancel = new System.Windows.Forms.Button();
+            this.buttonRefresh = new System.Windows.Forms.Button();
             this.buttonTrap = new System.Windows.Forms.Button();
             this.buttonManualOn = new System.Windows.Forms.Button();
             this.buttonManOFF = new System.Windows.Forms.Button();
             this.buttonRW = new System.Windows.Forms.Button();
+            this.buttonTest = new System.Windows.Forms.Button();
             this.groupBox7 = new System.Windows.Forms.GroupBox();
             this.groupBox8 = new System.Windows.Forms.GroupBox();
             this.label1 = new System.Windows.Forms.Label();
@@ -262,6 +264,16 @@ namespace EvdeNix
             this.buttonCancel.UseVisualStyleBackColor = true;
             this.buttonCancel.Click += new System.EventHandler(this.buttonCancel_Click);
             // 
+            // buttonRefresh
+            // 
+            this.buttonRefresh.Location = new System.Drawing.Point(222, 168);
+            this.buttonRefresh.Name = "buttonRefresh";
+            this.buttonRefresh.Size = new System.Drawing.Size(103, 23);
+            this.buttonRefresh.TabIndex = 21;
+            this.buttonRefresh.Text = "Refresh";
+            this.buttonRefresh.UseVisualStyleBackColor = true;
+            this.buttonRefresh.Click += new System.EventHandler(this.buttonRefresh_Click);
+            // 
             // buttonTrap
             // 
             this.buttonTrap.Location = new System.Drawing.Point(19, 30);
@@ -302,6 +314,16 @@ namespace EvdeNix
             this.buttonRW.UseVisualStyleBackColor = true;
             this.buttonRW.Click += new System.EventHandler(this.buttonRW_Click);
             // 
+            // buttonTest
+            // 
+            this.buttonTest.Location = new System.Drawing.Point(13, 197);
+            this.buttonTest.Name = "buttonTest";
+            this.buttonTest.Size = new System.Drawing.Size(155, 23);
+            this.buttonTest.TabIndex = 22;
+            this.buttonTest.Text = "Test";
+            this.buttonTest.UseVisualStyleBackColor = true;
+            this.buttonTest.Click += new System.EventHandler(this.buttonTest_Click);
+            // 
             // groupBox7
             // 
             this.groupBox7.Controls.Add(this.buttonTrap);
@@ -320,9 +342,10 @@ namespace EvdeNix
             this.groupBox8.Controls.Add(this.buttonManualOn);
             this.groupBox8.Controls.Add(this.buttonManOFF);
             this.groupBox8.Controls.Add(this.buttonRW);
+            this.groupBox8.Controls.Add(this.buttonTest);
             this.groupBox8.Location = new System.Drawing.Point(558, 280);
             this.groupBox8.Name = "groupBox8";
-            this.groupBox8.Size = new System.Drawing.Size(178, 202);
+            this.groupBox8.Size = new System.Drawing.Size(178, 230);
             this.groupBox8.TabIndex = 20;
             this.groupBox8.TabStop = false;
             this.groupBox8.Text = "Run Mode Testing";
@@ -351,6 +374,7 @@ namespace EvdeNix
             this.Controls.Add(this.groupBox8);
             this.Controls.Add(this.groupBox7);
             this.Controls.Add(this.buttonCancel);
+            this.Controls.Add(this.buttonRefresh);
             this.Controls.Add(this.buttonProgram);
             this.Controls.Add(this.groupBox6);
             this.Controls.Add(this.groupBox5);
@@ -405,11 +429,13 @@ namespace EvdeNix
         private System.Windows.Forms.GroupBox groupBox6;
         private System.Windows.Forms.CheckBox checkBoxDHCP;
         private System.Windows.Forms.Button buttonCancel;
+        private System.Windows.Forms.Button buttonRefresh;
         private System.Windows.Forms.Button buttonTrap;
         private System.Windows.Forms.Button buttonManualOn;
         private System.Windows.Forms.Button buttonManOFF;
         private System.Windows.Forms.Button buttonGetMAC;
         private System.Windows.Forms.Button buttonRW;
+        private System.Windows.Forms.Button buttonTest;
         private System.Windows.Forms.GroupBox groupBox7;
         private System.Windows.Forms.GroupBox groupBox8;
         private System.Windows.Forms.Label label1;

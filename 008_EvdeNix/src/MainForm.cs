@@ -206,7 +206,7 @@ namespace EvdeNix
                         sendMe = System.Text.Encoding.ASCII.GetBytes(testString);
                         theStream.Write(sendMe, 0, sendMe.Length);
                         listBox1.Items.Clear();
-                        listBox1.Items.Add("Manual Command ON test.");
+                        listBox1.Items.Add(testMode == 100 ? "Manual Command ON test." : "Manual Command OFF test.");
                         listBox1.Items.Add("Sending Via IP: " + testString);
                         testMode = 102;
                     }
