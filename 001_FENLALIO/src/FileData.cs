@@ -386,8 +386,8 @@ namespace FENLALIO
                             cgp = cmg.FindCreateGroup(gp);
                             cgp.theOverride.FindCreateStep(time, cmd);
                         }
-                        // Layout: Enabled,master group,group,value. Any line of this form switches
-                        // the override on.
+                        // Layout: Enabled,master group,group,value. A value above 0 switches the
+                        // override on.
                         if ((s[0] == "Enabled") && (s.Count() == 4))
                         {
                             mg = int.Parse(s[1]);
@@ -395,7 +395,7 @@ namespace FENLALIO
                             int enab = int.Parse(s[3]);
                             cmg1 = FindCreateMasterGroup(mg);
                             cgp1 = cmg1.FindCreateGroup(gp);
-                            cgp1.theOverride.Enabled = true;
+                            cgp1.theOverride.Enabled = enab > 0;
                         }
                     }
                 }
@@ -939,9 +939,7 @@ namespace FENLALIO
 
         private void SaveGroups()
         {
-            // Windows file names are not case sensitive, so this is the same file that ReadGroups
-            // opens as groups.csv.
-            string fn = Path.Combine(_basepath, "Groups.csv");
+            string fn = Path.Combine(_basepath, "groups.csv");
             try
             {
                 using (StreamWriter wrt = new StreamWriter(fn))
@@ -994,7 +992,7 @@ namespace FENLALIO
         /// </summary>
         private void SaveDayplans()
         {
-            string fn = Path.Combine(_basepath, "Dayplan.csv");
+            string fn = Path.Combine(_basepath, "dayplan.csv");
             try
             {
                 using (StreamWriter wrt = new StreamWriter(fn))
@@ -1570,7 +1568,7 @@ namespace FENLALIO
 
         private void SaveSaveGroups()
         {
-            string fn = Path.Combine(_basepath, "Groups.csv");
+            string fn = Path.Combine(_basepath, "groups.csv");
             try
             {
                 using (StreamWriter wrt = new StreamWriter(fn))
@@ -1592,7 +1590,7 @@ namespace FENLALIO
 
         private void SaveSaveLocations()
         {
-            string fn = Path.Combine(_basepath, "Locations.csv");
+            string fn = Path.Combine(_basepath, "locations.csv");
             try
             {
                 using (StreamWriter wrt = new StreamWriter(fn))
@@ -1620,7 +1618,7 @@ namespace FENLALIO
         /// </summary>
         private void SaveSaveDayplans()
         {
-            string fn = Path.Combine(_basepath, "Dayplan.csv");
+            string fn = Path.Combine(_basepath, "dayplan.csv");
             try
             {
                 using (StreamWriter wrt = new StreamWriter(fn))
@@ -1686,7 +1684,7 @@ namespace FENLALIO
         /// </summary>
         private void SaveSaveSteps()
         {
-            string fn = Path.Combine(_basepath, "Steps.csv");
+            string fn = Path.Combine(_basepath, "steps.csv");
             try
             {
                 using (StreamWriter wrt = new StreamWriter(fn))

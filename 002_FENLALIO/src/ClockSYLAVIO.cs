@@ -370,7 +370,7 @@ namespace FENLALIO
             for (i = 0; i < dpn; i++) {
                 // DayPlan
                 if (idx + 2 > len) return false;
-                int currdayplan = td[idx++];
+                int currdayplan = SYLAVIOConstants.BCDtoHEX(td[idx++]);
                 DayPlan t = new DayPlan(MasterGroupNumber, GroupNumber, currdayplan);
                 int rows = td[idx++];
                 if (idx + 3 * rows > len) return false;

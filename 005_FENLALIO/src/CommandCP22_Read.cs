@@ -102,11 +102,9 @@ namespace FENLALIO
 
                     try
                     {
-                        if (_location != null)
+                        if (IPAddress != null)
                         {
-                            string theAddress = _location.IPAddress;
-
-                            tcpClock.Connect(theAddress, 2001);
+                            tcpClock.Connect(IPAddress, 2001);
                         }
 
                         else
@@ -176,7 +174,7 @@ namespace FENLALIO
                         
                         theBufferIDX += count;
 
-                        if (count > 0 && _location != null)
+                        if (count > 0)
                         {
                             ClockSYLAVIO readClock = new ClockSYLAVIO();
 
@@ -187,7 +185,8 @@ namespace FENLALIO
                                     _clientsocket.Send(theBuffer, theBufferIDX, SocketFlags.None);
                                 }
 
-                                _location.SetReadData(readClock);
+                                if (_location != null)
+                                    _location.SetReadData(readClock);
 
                                 CommandState = 2;
                             }

@@ -214,6 +214,7 @@ namespace FENLALIO
 
         public void KickSendCommand()
         {
+            _startTime = DateTime.Now;
             SendMeLength = GetCommand(SendMe);
             CountDown = DateTime.Now;
             CommandState = 0;
@@ -258,6 +259,7 @@ namespace FENLALIO
         /// </summary>
         public void SendSylavio()
         {
+            _startTime = DateTime.Now;
             CountDown = DateTime.Now;
             CountDown = CountDown.AddSeconds(3);
             CommandState = 0;
@@ -270,6 +272,7 @@ namespace FENLALIO
 
         public void SendNumerex()
         {
+            _startTime = DateTime.Now;
             CountDown = DateTime.Now;
             CountDown = CountDown.AddSeconds(3);
             CommandState = 0;
@@ -388,7 +391,7 @@ namespace FENLALIO
                 SendMeLength = 0;
                 return false;
             }
-            // Hard limit of 60 seconds from construction, whatever the state.
+            // Hard limit of 60 seconds from the start of this send, whatever the state.
             ts = CurrentTime - _startTime;
             if (ts.TotalSeconds > 60)
             {

@@ -134,8 +134,8 @@ namespace FENLALIO
                     break;
             }
             ts = DateTime.Now - _startTime;
-            // The 60-second limit counts from construction, so a slow read and write can be cut
-            // off before the final read.
+            // The 60-second limit counts from the start of SendThread, so a slow read and write can
+            // be cut off before the final read.
             if (ts.TotalSeconds > 60)
             {
                 return false;

@@ -590,7 +590,7 @@ namespace FENLALIO
                 {
                     return;
                 }
-                int dpn = tc[i++];
+                int dpn = SYLAVIOConstants.BCDtoHEX(tc[i++]);
                 DayPlan thedp = FindCreateDayPlan(dpn);
 
                 dln = tc[i++];
@@ -603,9 +603,9 @@ namespace FENLALIO
                     int hour = SYLAVIOConstants.BCDHOURtoHEX(tc[i++]);
                     int min = SYLAVIOConstants.BCDtoHEX(tc[i++]);
                     int act = tc[i++];
-                    // Action bit 1 and bit 0 are passed separately as masked values, so the first
-                    // is 0 or 2 and the second 0 or 1.
-                    Step tstep = new Step(MasterGroupNumber,GroupNumber,dpn, hour, min, act & 0x02, act & 0x01);
+                    // Action bit 0 is relay 1 and bit 1 relay 2, passed as masked values, so the
+                    // first is 0 or 1 and the second 0 or 2.
+                    Step tstep = new Step(MasterGroupNumber,GroupNumber,dpn, hour, min, act & 0x01, act & 0x02);
                     thedp.theSteps.Add(tstep);
                 }
             }

@@ -82,6 +82,7 @@ namespace FENLALIO
             ReadMe = false;
 
             _clocktype = theLOC._clocktype;
+            _phonenumber = theLOC._phonenumber;
 
             _dbCell = 0;
         }
@@ -523,6 +524,10 @@ namespace FENLALIO
             if (this.Disabled)
             {
                 sr.WriteLine( "Ignore," + base.GroupNumber + "," + base.MasterGroupNumber + "," + LocationNumber );
+            }
+            if (IMSI != null)
+            {
+                sr.WriteLine( "IMSI," + base.MasterGroupNumber + "," + base.GroupNumber + "," + LocationNumber + "," + IMSI );
             }
         }
 
