@@ -281,15 +281,17 @@ namespace FENLALIO
                         return true;
                     }
 
-                    theCommand = new CommandSMS_Read( theGroup, theLocation );
+                    Group gp;
+                    Location target = IMSITarget(out gp);
+                    theCommand = new CommandSMS_Read( gp, target );
                     ReturnLen = theCommand.GetCommand();
                     toSendCmd = new Byte[ReturnLen];
                     theCommand.GetCommand( toSendCmd );
                     theNumerexSMS = new NumerexHandler();
-                    theNumerexSMS.SendSMS( toSendCmd, ReturnLen, theLocation.IMSI );
+                    theNumerexSMS.SendSMS( toSendCmd, ReturnLen, IMSI );
                     CommandState = 2;
                     CountDown = DateTime.Now.AddSeconds( 30 );
-                    theSMSRead.SetReadData();
+                    theSMSRead = new Location( target.MasterGroupNumber, target.GroupNumber, target.LocationNumber );
                     theSMSRx.RemoveRange( 0, theSMSRx.Count );
                     break;
 
@@ -338,7 +340,7 @@ namespace FENLALIO
                     }
 
                 case 3:
-                    Group readGroup = new Group();
+                    Group readGroup = new Group( theSMSRead.MasterGroupNumber, theSMSRead.GroupNumber );
                     readGroup.SetData( theSMSRead.GetReadClock() );
                     CommandCP22_Write theCommandWrite = new CommandCP22_Write( readGroup, theSMSRead, theSMSRead.GetReadClock().ClockTime );
                     ReturnLen = theCommandWrite.GetCommand();
@@ -404,19 +406,21 @@ namespace FENLALIO
                         break;
                     }
 
-                    theCommand = new CommandSMS_Read( theGroup, theLocation );
+                    Group gp;
+                    Location target = IMSITarget(out gp);
+                    theCommand = new CommandSMS_Read( gp, target );
                     ReturnLen = theCommand.GetCommand();
                     toSendCmd = new Byte[ReturnLen];
                     theCommand.GetCommand( toSendCmd );
                     theSylavioSMS = new LibraryRTCM2M.RTCM2MHandler(_agencyName, _passWord);
                     status = 0;
-                    theSylavioSMS.SendSMS( toSendCmd, ReturnLen, theLocation.IMSI, ref status );
+                    theSylavioSMS.SendSMS( toSendCmd, ReturnLen, IMSI, ref status );
 
                     if ( status == 0 )
                     {
                         CommandState = 2;
                         CountDown = DateTime.Now.AddSeconds( 30 );
-                        theSMSRead.SetReadData();
+                        theSMSRead = new Location( target.MasterGroupNumber, target.GroupNumber, target.LocationNumber );
                         theSMSRx.RemoveRange( 0, theSMSRx.Count );
                     }
 
@@ -490,7 +494,7 @@ namespace FENLALIO
                     break;
 
                 case 3:
-                    Group readGroup = new Group();
+                    Group readGroup = new Group( theSMSRead.MasterGroupNumber, theSMSRead.GroupNumber );
                     readGroup.SetData( theSMSRead.GetReadClock() );
                     CommandCP22_Write theCommandWrite = new CommandCP22_Write( readGroup, theSMSRead, theSMSRead.GetReadClock().ClockTime );
                     ReturnLen = theCommandWrite.GetCommand();

@@ -248,6 +248,8 @@ namespace FENLALIO
         /// </summary>
         public override bool ControlLoopNumerex()
         {
+            Group gp;
+            Location loc = IMSITarget(out gp);
             DateTime tn = new DateTime();
             bool stayin = true;
             TimeSpan ts;
@@ -262,25 +264,25 @@ namespace FENLALIO
                     break;
                 case 1:
                     CommandSMS_SetupType1 Cmd =
-                            new CommandSMS_SetupType1(theGroup, theLocation);
+                            new CommandSMS_SetupType1(gp, loc);
                     int buflen = Cmd.GetCommand();
                     byte[] sms = new byte[buflen];
                     Cmd.GetCommand(sms);
 
                     NumerexHandler sendit_n = new NumerexHandler();
-                    sendit_n.SendSMS(sms, buflen, theLocation.IMSI);
+                    sendit_n.SendSMS(sms, buflen, IMSI);
 
                     CommandState++;
                     CountDown = DateTime.Now.AddSeconds(12);
                     break;
                 case 3:
-                    CommandSMS_SetupType2 Cmd2 = new CommandSMS_SetupType2(theGroup, theLocation);
+                    CommandSMS_SetupType2 Cmd2 = new CommandSMS_SetupType2(gp, loc);
                     int buflen2 = Cmd2.GetCommand();
                     byte[] sms2 = new byte[buflen2];
                     Cmd2.GetCommand(sms2);
 
                     NumerexHandler sendit_n2 = new NumerexHandler();
-                    sendit_n2.SendSMS(sms2, buflen2, theLocation.IMSI);
+                    sendit_n2.SendSMS(sms2, buflen2, IMSI);
 
                     CommandState++;
                     CountDown = DateTime.Now.AddSeconds(12);
@@ -290,13 +292,13 @@ namespace FENLALIO
                     break;
                 case 5:
                     CommandSMS_SetupType3 Cmd3 = new CommandSMS_SetupType3(
-                        theGroup, theLocation, ref dpn);
+                        gp, loc, ref dpn);
                     int buflen3 = Cmd3.GetCommand();
                     byte[] sms3 = new byte[buflen3];
                     Cmd3.GetCommand(sms3);
 
                     NumerexHandler sendit_n3 = new NumerexHandler();
-                    sendit_n3.SendSMS(sms3, buflen3, theLocation.IMSI);
+                    sendit_n3.SendSMS(sms3, buflen3, IMSI);
 
                     // This loops back to the wait state until dpn reaches 10.
                     if (dpn < 10)
@@ -336,6 +338,8 @@ namespace FENLALIO
         /// </summary>
         public override bool ControlLoopSylavioSMS()
         {
+            Group gp;
+            Location loc = IMSITarget(out gp);
             DateTime tn = new DateTime();
             bool stayin = true;
             TimeSpan ts;
@@ -351,14 +355,14 @@ namespace FENLALIO
                     break;
                 case 1:
                     CommandSMS_SetupType1 Cmd =
-                            new CommandSMS_SetupType1(theGroup, theLocation);
+                            new CommandSMS_SetupType1(gp, loc);
                     int buflen = Cmd.GetCommand();
                     byte[] sms = new byte[buflen];
                     Cmd.GetCommand(sms);
 
                     RTCM2MHandler sendit_n =
                         new RTCM2MHandler(_agencyName, _passWord);
-                    sendit_n.SendSMS(sms, buflen, theLocation.IMSI,
+                    sendit_n.SendSMS(sms, buflen, IMSI,
                         ref CPRerrorCode);
 
                     if (CPRerrorCode == 0)
@@ -373,14 +377,14 @@ namespace FENLALIO
 
                     break;
                 case 3:
-                    CommandSMS_SetupType2 Cmd2 = new CommandSMS_SetupType2(theGroup, theLocation);
+                    CommandSMS_SetupType2 Cmd2 = new CommandSMS_SetupType2(gp, loc);
                     int buflen2 = Cmd2.GetCommand();
                     byte[] sms2 = new byte[buflen2];
                     Cmd2.GetCommand(sms2);
 
                     RTCM2MHandler sendit_n2 =
                         new RTCM2MHandler(_agencyName, _passWord);
-                    sendit_n2.SendSMS(sms2, buflen2, theLocation.IMSI,
+                    sendit_n2.SendSMS(sms2, buflen2, IMSI,
                         ref CPRerrorCode);
 
                     if (CPRerrorCode == 0)
@@ -397,14 +401,14 @@ namespace FENLALIO
                     break;
                 case 5:
                     CommandSMS_SetupType3 Cmd3 = new CommandSMS_SetupType3(
-                        theGroup, theLocation, ref dpn);
+                        gp, loc, ref dpn);
                     int buflen3 = Cmd3.GetCommand();
                     byte[] sms3 = new byte[buflen3];
                     Cmd3.GetCommand(sms3);
 
                     RTCM2MHandler sendit_n3 =
                         new RTCM2MHandler(_agencyName, _passWord);
-                    sendit_n3.SendSMS(sms3, buflen3, theLocation.IMSI,
+                    sendit_n3.SendSMS(sms3, buflen3, IMSI,
                         ref CPRerrorCode);
 
                     if (CPRerrorCode == 0)

@@ -283,6 +283,29 @@ namespace FENLALIO
             }
         }
 
+        /// <summary>
+        /// The location whose modem has IMSI, and its group, among the targets the gateway handed
+        /// on: the location itself, or one of the locations of the group or of the master group.
+        /// </summary>
+        protected Location IMSITarget(out Group gp)
+        {
+            gp = _group;
+            if (_location != null)
+                return _location;
+            foreach (Group g in (_group != null ? new List<Group> { _group } : _mastergroup.theGroups))
+            {
+                foreach (Location l in g.theLocations)
+                {
+                    if (l.IMSI == IMSI)
+                    {
+                        gp = g;
+                        return l;
+                    }
+                }
+            }
+            return null;
+        }
+
         public virtual bool ControlLoopNumerex()
         {
 

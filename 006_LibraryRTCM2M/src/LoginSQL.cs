@@ -39,9 +39,7 @@ namespace LibraryRTCM2M
                 textBoxUserName.Text = fsql.UserName;
                 checkBoxIntegratedSecurity.Checked = false;
             }
-            // Each backslash in the stored data source is shown doubled, e.g. a stored server\inst
-            // appears as server\\inst.
-            textBoxDataSource.Text = fsql.DataSource.Replace("\\", "\\\\");
+            textBoxDataSource.Text = fsql.DataSource;
             textBoxCatalogName.Text = fsql.CatalogName;
             // Cleared only after every box is filled, so the handlers fired above do not leave
             // Save enabled on an unchanged form.
