@@ -25,12 +25,12 @@ namespace Example
         {
             if (args.Length == 1 && args[0] == "--login-agency")
             {
-                Application.Run(new LoginAgency());
+                new LoginAgency().ShowDialog();
                 return 0;
             }
             if (args.Length == 1 && args[0] == "--login-sql")
             {
-                Application.Run(new LoginSQL());
+                new LoginSQL().ShowDialog();
                 return 0;
             }
             if (args.Length != 2 && args.Length != 4)
