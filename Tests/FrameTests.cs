@@ -54,13 +54,7 @@ public class FrameTests
     {
         byte[] s = new byte[2000];
         int n = new CommandCP22_Write_WithName(Sample()).GetCommand(s);
-        byte[] af = new byte[n + 1];
-        af[0] = (byte)'$';
-        af[1] = (byte)'A';
-        Array.Copy(s, 1, af, 2, n - 1);
-        af[2] = (byte)'f';
-        af[6] = (byte)((n + 1) / 256);
-        af[7] = (byte)((n + 1) % 256);
+        byte[] af = Library.Sized(6, "Af", s.Skip(2).Take(n - 5).ToArray());
 
         Group g = new Group(1, 4);
         g.DecodeClientCommand(af, af.Length);

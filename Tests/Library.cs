@@ -121,6 +121,11 @@ public static class Library
         return frames;
     }
 
+    public static byte[] Bytes(string s)
+    {
+        return Encoding.ASCII.GetBytes(s);
+    }
+
     public static string Ascii(byte[] b)
     {
         return Encoding.ASCII.GetString(b);

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text;
 using FENLALIO;
 using Xunit;
 
@@ -9,11 +8,6 @@ using Xunit;
 [Collection("clocks")]
 public class ParserCP22Tests
 {
-    static byte[] Bytes(string s)
-    {
-        return Encoding.ASCII.GetBytes(s);
-    }
-
     [Fact]
     public void L5_ClientRequestsAreAnswered()
     {
@@ -64,8 +58,8 @@ public class ParserCP22Tests
         Func<byte[], string> head = d => Library.Ascii(d.Take(3).ToArray());
         Assert.Equal("$AH", head(Library.Ask(port, Library.Frame("Ah", layout), Library.Complete, 5)));
         Assert.Equal("$AF", head(Library.Ask(port, Library.Sized(6, "Af", s.Skip(2).Take(n - 5).ToArray()), Library.Complete, 5)));
-        Assert.Equal("$AG", head(Library.Ask(port, Library.Sized(6, "Ag", Bytes("\u0001\u0003\u0004\0\0\u0003\0\u0008Bay Rd 4\u0005Gate1\u000a127.0.0.15\0")), Library.Complete, 5)));
-        Assert.Equal("$AI", head(Library.Ask(port, Library.Sized(5, "Ai", Bytes("\u0001\u0003\0\0\u0002\u0006Nights\u0009\0")), Library.Complete, 5)));
+        Assert.Equal("$AG", head(Library.Ask(port, Library.Sized(6, "Ag", Library.Bytes("\u0001\u0003\u0004\0\0\u0003\0\u0008Bay Rd 4\u0005Gate1\u000a127.0.0.15\0")), Library.Complete, 5)));
+        Assert.Equal("$AI", head(Library.Ask(port, Library.Sized(5, "Ai", Library.Bytes("\u0001\u0003\0\0\u0002\u0006Nights\u0009\0")), Library.Complete, 5)));
         Assert.Equal("$AE", head(Library.Ask(port, Library.Frame("Ae", new byte[10]), Library.Complete, 10)));
 
         FileData back = new FileData(fd.BasePath);
@@ -89,9 +83,9 @@ public class ParserCP22Tests
         FileData fd = Library.Data();
         int port = Library.ServeCP22(fd);
         Library.Ask(port, Library.Frame("S", 1, 2, 1, 0, 11, 0), d => false, 3);
-        Library.Ask(port, Bytes("$M\u0001\u0002\u0001\u0003"), d => false, 3);
-        Library.Ask(port, Bytes("$T\u0001\u0002\u0001\0\0\0\0\0\0\0"), d => false, 3);
-        byte[] read = Library.Ask(port, Bytes("C79\u0001\u0002\u0001"), d => Library.SFrames(d).Count == 1, 10);
+        Library.Ask(port, Library.Bytes("$M\u0001\u0002\u0001\u0003"), d => false, 3);
+        Library.Ask(port, Library.Bytes("$T\u0001\u0002\u0001\0\0\0\0\0\0\0"), d => false, 3);
+        byte[] read = Library.Ask(port, Library.Bytes("C79\u0001\u0002\u0001"), d => Library.SFrames(d).Count == 1, 10);
 
         ClockSYLAVIO clock = new ClockSYLAVIO();
         Assert.True(clock.ListenCommand(read, read.Length));
@@ -105,7 +99,7 @@ public class ParserCP22Tests
     [Fact]
     public void ReadForAGroupReachesEveryClock()
     {
-        byte[] read = Library.Ask(Library.ServeCP22(Library.Data()), Bytes("C79\u0001\u0001\0"), d => Library.SFrames(d).Count == 4, 20);
+        byte[] read = Library.Ask(Library.ServeCP22(Library.Data()), Library.Bytes("C79\u0001\u0001\0"), d => Library.SFrames(d).Count == 4, 20);
         Assert.Equal(4, Library.SFrames(read).Count);
     }
 }

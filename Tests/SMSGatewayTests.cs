@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
-using System.Text;
 using FENLALIO;
 using LibraryNumerex;
 using Microsoft.Win32;
@@ -40,11 +39,6 @@ public sealed class SMSGateway : IDisposable
 // L10 and L11: a client's clock commands sent by SMS through both gateways, and the replies decoded.
 public class SMSGatewayTests : IClassFixture<SMSGateway>
 {
-    static byte[] Bytes(string s)
-    {
-        return Encoding.ASCII.GetBytes(s);
-    }
-
     // Waits out an SMS command that answers the client nothing.
     static void Send(int port, byte[] request, int seconds)
     {
@@ -62,7 +56,7 @@ public class SMSGatewayTests : IClassFixture<SMSGateway>
 
     static string Ping(int port)
     {
-        return Library.Ascii(Library.Ask(port, Bytes("$P"), d => d.Length == 30, 5));
+        return Library.Ascii(Library.Ask(port, Library.Bytes("$P"), d => d.Length == 30, 5));
     }
 
     [Fact]
@@ -77,7 +71,7 @@ public class SMSGatewayTests : IClassFixture<SMSGateway>
         int err = 0;
         Assert.True(fd.FindGroup(1, 1).GetAP22Clock().CompareClockData(read, ref err));
 
-        Send(port, Bytes("$M\u0001\0\0\u0001"), 12);
+        Send(port, Library.Bytes("$M\u0001\0\0\u0001"), 12);
         Assert.True(Read(port, 1, 2, 1).RelayStatus);
         Assert.Equal("Numerex M2M gateway connected.", Ping(port));
 
@@ -107,11 +101,11 @@ public class SMSGatewayTests : IClassFixture<SMSGateway>
         int port = Library.Serve(l => new ParserRTCM2MGateway(ref l, ref fd, true, "Metro", "s3cret").SendThread);
         int wrong = Library.Serve(l => new ParserRTCM2MGateway(ref l, ref fd, true, "Metro", "guess").SendThread);
 
-        Send(port, Bytes("$M\u0001\u0001\0\0"), 9);
+        Send(port, Library.Bytes("$M\u0001\u0001\0\0"), 9);
         Assert.False(Read(port, 1, 1, 2).RelayStatus);
 
-        Send(wrong, Bytes("$M\u0001\u0001\u0002\u0001"), 6);
-        Assert.Empty(Library.Ask(wrong, Bytes("C79\u0001\u0001\u0002"), d => d.Length > 0, 8));
+        Send(wrong, Library.Bytes("$M\u0001\u0001\u0002\u0001"), 6);
+        Assert.Empty(Library.Ask(wrong, Library.Bytes("C79\u0001\u0001\u0002"), d => d.Length > 0, 8));
         Assert.False(Read(port, 1, 1, 2).RelayStatus);
 
         Send(port, Library.Frame("S", 2, 0, 0, 0, 11, 0), 32);
