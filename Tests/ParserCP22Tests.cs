@@ -67,6 +67,7 @@ public class ParserCP22Tests
         Assert.Null(back.FindLocation(1, 2, 1));
         Assert.Null(back.FindMasterGroup(2));
         Assert.Equal("Main Street", back.FindGroup(1, 1).GroupName);
+        Assert.Equal(2, back.FindGroup(1, 1).theDefaultPlan.GetDefaultPlan(6));
         Assert.Equal("310150000000011", back.FindLocation(1, 1, 1).IMSI);
         Group bay = back.FindGroup(1, 3);
         Assert.Equal("Bay Road", bay.GroupName);

@@ -50,15 +50,19 @@ namespace FENLALIO
         }
 
         /// <summary>
-        /// Copies day plans, annual plans and locations one by one, but the default plan and
-        /// override object stay at the fresh instances made by the field initialisers, and the tree
-        /// nodes are not copied.
+        /// Copies day plans, annual plans, the weekday default plans and locations one by one, but
+        /// the override object stays at the fresh instance made by the field initialiser, and the
+        /// tree nodes are not copied.
         /// </summary>
         public Group(Group theGP)
             : base(theGP.MasterGroupNumber, theGP.GroupNumber)
         {
             _name = theGP._name;
             theAP = new AnnualPlanHandler(theGP.theAP);
+            for (int dow = 0; dow < 7; dow++)
+            {
+                theDefaultPlan.SetDefaultPlan(dow, theGP.theDefaultPlan.GetDefaultPlan(dow));
+            }
             foreach (DayPlan dp in theGP.theDayPlans)
             {
                 theDayPlans.Add(new DayPlan(dp));
