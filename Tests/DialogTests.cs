@@ -66,10 +66,14 @@ public class DialogTests
     [Fact]
     public void S2_SqlSettingsAreSavedAndTheConnectionIsTestedAgainstThem()
     {
+        // Until a password is saved there is none, and the box hides what is typed.
+        Registry.CurrentUser.CreateSubKey("SYLAVIO Info").DeleteValue("password", false);
+        Assert.Equal("", new SQLConnectionAgencySQL().Password);
         SaveSQL(@"dbhost\SQLEXPRESS", "pw1");
         using (LoginSQL form = new LoginSQL())
         {
             Call(form, "LoginSQL_Load");
+            Assert.Equal('*', Get<TextBox>(form, "textBoxPassword").PasswordChar);
             Assert.Equal(@"dbhost\SQLEXPRESS", Get<TextBox>(form, "textBoxDataSource").Text);
             Assert.Equal("bench", Get<TextBox>(form, "textBoxUserName").Text);
             Assert.False(Get<Button>(form, "buttonSave").Enabled);

@@ -61,8 +61,9 @@ namespace LibraryRTCM2M
             this.textBoxPassword.Location = new System.Drawing.Point(13, 137);
             this.textBoxPassword.Name = "textBoxPassword";
             this.textBoxPassword.Size = new System.Drawing.Size(235, 20);
+            this.textBoxPassword.PasswordChar = '*';
             this.textBoxPassword.TabIndex = 3;
-            this.textBoxPassword.Text = "<db-password>";
+            this.textBoxPassword.Text = "";
             this.textBoxPassword.TextChanged += new System.EventHandler(this.textBoxPassword_TextChanged);
             // 
             // labelUserName

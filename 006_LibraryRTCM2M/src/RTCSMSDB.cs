@@ -23,8 +23,8 @@ namespace LibraryRTCM2M
         }
 
         /// <summary>
-        /// In this class every service exception is caught and discarded. A failed call leaves no
-        /// trace for the caller and returns nothing special.
+        /// A service exception reaches the caller, so a message that was not stored or fetched is
+        /// not taken for success.
         /// </summary>
         public void AddSMSReceive(SMSReceive recv)
         {
@@ -33,9 +33,9 @@ namespace LibraryRTCM2M
                 rtcsqlserver.AddSMSReceive(recv.TransID, recv.ErrorMessage, recv.ErrorCode, recv.theMessage,
                                     recv.timeStamp, recv.IMSI, 1);
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             {
-                string msg = e.Message;
+                throw;
             }
         }
 
@@ -51,16 +51,16 @@ namespace LibraryRTCM2M
             try
             {
                 int n = rtcsqlserver.GetSMSReceive(imsi, ref mtranids, ref stamps, ref errmsgs, ref agencys, ref errcodes, howmany);
-                // Cleared only after the call succeeds, so on failure the caller's list keeps its
-                // old contents.
+                // Cleared only after the call succeeds; a failure is thrown with the caller's list
+                // unchanged.
                 theList.Clear();
                 for (int i = 0; i < n; i++)
                     theList.Add(new SMSReceive(agencys[i],errmsgs[i],errcodes[i],mtranids[i],
                         stamps[i],imsi,1));
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             {
-                string msg = e.Message;
+                throw;
             }
         }
 
@@ -95,9 +95,9 @@ namespace LibraryRTCM2M
                     theList.Add(new SMSTransmit(messages[i],"0",errmsgs[i],imsi,mtranids[i],stamps[i],
                                 agencys[i]));
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             {
-                string msg = e.Message;
+                throw;
             }
         }
 
@@ -117,9 +117,9 @@ namespace LibraryRTCM2M
                     theList.Add(new SMSTransmit(messages[i], "0", errmsgs[i], imsis[i], mtranids[i], stamps[i],
                                 agencys[i]));
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             {
-                string msg = e.Message;
+                throw;
             }
         }
 
@@ -127,12 +127,13 @@ namespace LibraryRTCM2M
         {
             try
             {
-                // When the call fails, dt keeps the value the caller passed in.
+                // When the call fails, dt keeps the value the caller passed in and the failure is
+                // thrown.
                 rtcsqlserver.GetLastSMSTime(ref dt, agency);
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             {
-                string msg = e.Message;
+                throw;
             }
         }
 

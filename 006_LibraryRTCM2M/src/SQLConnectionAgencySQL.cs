@@ -107,7 +107,8 @@ namespace LibraryRTCM2M
 
         /// <summary>
         /// The defaults are set first, so each registry value that is absent leaves its default in
-        /// place. CreateSubKey opens the key, or creates it when it is missing.
+        /// place; the password has none and stays empty until one is saved. CreateSubKey opens the
+        /// key, or creates it when it is missing.
         /// </summary>
         public override void LoadFile()
         {
@@ -116,7 +117,7 @@ namespace LibraryRTCM2M
             _catalog = "rtcdb1a";
 
             _username = "agency_user1a";
-            _password = "<agency-db-password>";
+            _password = "";
 
 
             RegistryKey k = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SYLAVIO Info");
@@ -152,6 +153,7 @@ namespace LibraryRTCM2M
             {
                 _catalog = (obj5 as string);
             }
+            k.Close();
         }
 
         /// <summary>

@@ -52,8 +52,8 @@ namespace LibrarySQL
         public List<Location> ReadLocations(Int32 mgn, Int32 gpn)
         {
            List<Location> theLocations = new List<Location>();
-            // Any failure, from the service call or from a short array, is swallowed. The caller
-            // then gets the locations built so far, possibly none.
+            // Any failure, from the service call or from a short array, is thrown to the caller
+            // rather than handing on the locations built so far.
             try
             {
                 Int32 n1, locnums;
@@ -84,6 +84,7 @@ namespace LibrarySQL
             }
             catch (Exception)
             {
+                throw;
             }
             return theLocations;
         }
@@ -176,7 +177,7 @@ namespace LibrarySQL
         public List<Location> ReadLocationBulk()
         {
             List<Location> theLocations = new List<Location>();
-            // Any exception is swallowed, as in ReadLocations, and the caller gets a partial or
+            // Any exception is thrown to the caller, as in ReadLocations, rather than a partial or
             // empty list.
             try
             {
@@ -210,6 +211,7 @@ namespace LibrarySQL
             }
             catch (Exception)
             {
+                throw;
             }
             return theLocations;
         }
@@ -307,6 +309,7 @@ namespace LibrarySQL
             }
             catch (SqlException e)
             {
+                throw;
             }
 
             finally
@@ -332,8 +335,8 @@ namespace LibrarySQL
                 cmd.CommandText = "SELECT MasterGroups.MasterGroupNumber, GroupNumber, GroupName, CommandT1, CommandT2, CommandT3, DPNames FROM MasterGroups INNER JOIN Groups ON MasterGroups.MasterGroupID=Groups.MasterGroupID WHERE Groups.GroupID = @gpid";
                 cmd.Parameters.AddWithValue("@gpid", (object)gpid ?? DBNull.Value);
                 SqlDataReader dr = cmd.ExecuteReader();
-                // As in FindLocation, only the last matching row survives, and null means either
-                // no match or a failed query.
+                // As in FindLocation, only the last matching row survives, and null means no
+                // match; a failed query is thrown.
                 while (dr.Read())
                 {
                     string t1 = null, t2 = null, t3 = null, dpns = null;
@@ -370,6 +373,7 @@ namespace LibrarySQL
             }
             catch (SqlException e)
             {
+                throw;
             }
 
             finally
@@ -403,13 +407,13 @@ namespace LibrarySQL
             foreach (SMSReceive sms in smss)
             {
                 ps.Add(sms);
-                if (sms.timeStamp > theMax)
+                // UTC minus local time, so subtracting it moves the stamp forward by the local
+                // offset. For example, at UTC-5 the difference is +5h, so a 10:00 stamp becomes
+                // 05:00. RefreshStatusData applies the same shift as a sum with the opposite
+                // difference. The shifted stamp is what is compared with theMax.
+                TimeSpan theDiff = (DateTime.Now.ToUniversalTime() - DateTime.Now);
+                if (sms.timeStamp - theDiff > theMax)
                 {
-                    // UTC minus local time, so subtracting it moves the stamp forward by the local
-                    // offset. For example, at UTC-5 the difference is +5h, so a 10:00 stamp
-                    // becomes 05:00. RefreshStatusData applies the same shift as a sum with the
-                    // opposite difference.
-                    TimeSpan theDiff = (DateTime.Now.ToUniversalTime() - DateTime.Now);
                     theMax = sms.timeStamp - theDiff;
                 }
                 // FixLocation runs only when all three parts are present. rtn reports whether that
@@ -470,9 +474,8 @@ namespace LibrarySQL
         public Int32 TestConnection(out Int32 error)
         {
             Int32 theresult = 0;
-            // Any exception from the service call, including an unreachable URL, is reported as 1.
-            // Otherwise the service result is both returned and written to error, which replaces
-            // the error value the service gave.
+            // Any exception from the service call, including an unreachable URL, is reported as 1,
+            // both returned and written to error. Otherwise error keeps the value the service gave.
             try
             {
                 theresult = f.TestConnection(AgencyName, Password, connectionString, out error);
@@ -480,8 +483,8 @@ namespace LibrarySQL
             catch (Exception)
             {
                 theresult = 1;
+                error = theresult;
             }
-            error = theresult;
             return theresult;
         }
         public Int32 TestConnection()
