@@ -39,6 +39,11 @@ public class CPRPageTests
         Assert.Equal(new DateTime(2027, 3, 15), ap.StartTime.Date);
         Assert.Equal(new DateTime(2027, 3, 20), ap.EndTime.Date);
         Assert.Equal(4, ap.DayPlanNumber);
+
+        // The page's tree lists the same entry under its calendar events.
+        System.Windows.Forms.TreeView tv = new System.Windows.Forms.TreeView();
+        cmd.DrawMainTree(tv, tv.Nodes.Add("pages"));
+        Assert.Single(tv.Nodes[0].Nodes[0].Nodes[2].Nodes);
     }
 
     [Fact]

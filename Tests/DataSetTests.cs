@@ -42,7 +42,10 @@ public class DataSetTests
         ushort steps = fd.theStepsCRC;
         fd.FindGroup(1, 2).GroupName = "Park Lane";
         fd.FindGroup(1, 1).FindDayPlan(2).FindCreateStep(1200, 1);
+        // A plan whose start date is not a date is not written out day by day from year 1.
+        fd.FindGroup(1, 1).theAP.FindCreateAnnualPlan(1, 1, 2, 2027, 2, 30, 2027, 3, 2);
         fd.SaveData();
+        Assert.True(File.ReadAllLines(Path.Combine(fd.BasePath, "dayplan.csv")).Length < 100);
         Assert.Equal(new[] { "dayplan.csv", "groups.csv", "locations.csv", "override.csv", "profile.csv", "steps.csv" },
             Directory.GetFiles(fd.BasePath).Select(Path.GetFileName).OrderBy(n => n).ToArray());
         Assert.NotEqual(steps, fd.theStepsCRC);
@@ -77,6 +80,9 @@ public class DataSetTests
         Assert.True(fd.ErrorReport());
         Assert.True(fd.ValidateMF);
         Assert.False(fd.SendTime3AM);
+
+        // A location made with a clock type's name has that type.
+        Assert.Equal(1, fd.FindGroup(1, 1).FindCreateLocation(9, "New", "127.0.0.19", "Signal", "AP22", "Unassigned", "Unassigned").ClockType);
     }
 
     [Fact]
@@ -96,5 +102,28 @@ public class DataSetTests
         TreeNode programming = tv.Nodes[0].Nodes[0];
         Assert.Contains(programming.Nodes.Cast<TreeNode>(), n => n.Text == "Day Plan(s)" && n.Nodes.Count == 2);
         Assert.Contains(programming.Nodes.Cast<TreeNode>(), n => n.Text == "Default Plans");
+
+        // A group whose name starts another's does not claim that group's nodes.
+        fd.FindGroup(1, 1).GroupName = "Park";
+        tv.Nodes.Clear();
+        fd.FillMainTree(tv, true);
+        Assert.Same(fd.FindGroup(1, 2), fd.FindGroup(tv.Nodes[1].Nodes[0]));
+    }
+
+    [Fact]
+    public void CopiedGroupsKeepOverrideAndEveryLocation()
+    {
+        FileData fd = Library.Data();
+        Group park = fd.FindGroup(1, 2);
+        Location loc = park.theLocations[0];
+        byte[] source = new byte[200];
+        byte[] copy = new byte[200];
+        Assert.Equal(source.Take(new CommandSMS_SetupType1(park, loc).GetCommand(source)), copy.Take(new CommandSMS_SetupType1(new Group(park), loc).GetCommand(copy)));
+
+        // The location bitmap reaches location 103.
+        park.theLocations.Add(new Location(1, 2, 101));
+        Group to = new Group(1, 9);
+        to.SetData(park);
+        Assert.NotNull(to.FindLocation(101));
     }
 }

@@ -50,6 +50,21 @@ public class FrameTests
     }
 
     [Fact]
+    public void FramesKeepToTheClockLimits()
+    {
+        // Exception runs back to back: only as many go to the clock as it holds.
+        Group g = new Group("Busy", 1, 4);
+        for (int i = 0; i < 2 * SYLAVIOConstants.AP22_ANNUALPLANMAX; i++)
+            g.theAP.FindCreateAnnualPlan(1, 4, (byte)(2 + i % 2), DateTime.Today.AddDays(i), DateTime.Today.AddDays(i));
+        System.Collections.Generic.List<AnnualPlanCPX> sent = new System.Collections.Generic.List<AnnualPlanCPX>();
+        g.FillAP22Annuals(sent);
+        Assert.Equal(SYLAVIOConstants.AP22_ANNUALPLANMAX, sent.Count);
+
+        // A received frame whose length field is too small for its end marker is refused.
+        Assert.Equal(0, new CommandCP22_Write().IsValid(Library.Bytes("$S\u0001\u0001\u0001\0\0"), 7));
+    }
+
+    [Fact]
     public void ClientGroupFrameKeepsPlanNumbersAndRelays()
     {
         byte[] s = new byte[2000];
@@ -114,6 +129,8 @@ public class FrameTests
         Assert.Equal(now, st.StatusReadTime);
 
         st.SetStatusData("short", DateTime.Now);
+        Assert.Equal(now, st.StatusReadTime);
+        st.SetStatusData("$X00010014GCEFHa000000QCF5U0", DateTime.Now);
         Assert.Equal(now, st.StatusReadTime);
     }
 }

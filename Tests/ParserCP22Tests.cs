@@ -17,6 +17,10 @@ public class ParserCP22Tests
         byte[] aa = Library.Ask(port, Library.Frame("Aa"), Library.Complete, 5);
         Assert.Equal("$AA", Library.Ascii(aa.Take(3).ToArray()));
         Assert.Equal(fd.theGroupsCRC, aa[7] * 256 + aa[8]);
+        // Once answered, the connection is closed: the client's read ends before its time is up.
+        DateTime asked = DateTime.Now;
+        Assert.Equal(aa, Library.Ask(port, Library.Frame("Aa"), d => false, 5));
+        Assert.True(DateTime.Now - asked < TimeSpan.FromSeconds(4));
 
         byte[] ab = Library.Ask(port, Library.Frame("Ab", 1), Library.Complete, 5);
         Assert.Equal(new byte[] { 1, 1, 0 }, ab.Skip(4).Take(3).ToArray());

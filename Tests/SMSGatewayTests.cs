@@ -92,6 +92,27 @@ public class SMSGatewayTests : IClassFixture<SMSGateway>
             Assert.True(c.CompareClockData(fd.FindGroup(1, 1).GetAP22Clock(), ref err));
             Assert.True(c.ReadTime > DateTime.Now.AddMinutes(-2));
         }
+        // A day-plan reply whose step count runs past its steps stops at the '*'.
+        intoData.AddString("$X00101013156A*00");
+        Assert.Single(fd.FindLocation(1, 1, 1).GetReadClock().theDayPlans.Single(d => d.DayPlanNumber == 1).theSteps);
+
+        // A command for a master group that does not exist reaches no clock, and its handler ends
+        // without an exception.
+        bool thrown = false;
+        int watched = Library.Serve(l =>
+        {
+            ParserNumerexGateway gateway = new ParserNumerexGateway(ref l, ref fd, true);
+            return () => { try { gateway.SendThread(); } catch (Exception) { thrown = true; } };
+        });
+        Send(watched, Library.Bytes("$M\u0009\0\0\u0001"), 3);
+        Assert.Equal("Numerex M2M gateway connected.", Ping(watched));
+        Assert.False(thrown);
+
+        // A read built without a client's socket runs to its end.
+        CommandCP22_Read bare = new CommandCP22_Read(fd.FindGroup(1, 1));
+        bare.IMSI = fd.FindLocation(1, 1, 1).IMSI;
+        bare.SendNumerex();
+        Assert.NotEmpty(bare.theSMSRx);
     }
 
     [Fact]

@@ -85,6 +85,11 @@ public class TextTests
         Assert.True(check.HasDayplan9);
 
         Assert.StartsWith("$X00112054*", Text(new CommandSMS_SetupType4(g, loc)));
+
+        // Plans past the thirty-six that types 1 and 2 hold are left out.
+        for (int i = 19; i < 40; i++)
+            g.theAP.FindCreateAnnualPlan(1, 12, 0, new DateTime(2027, 1, 1).AddDays(i), new DateTime(2027, 1, 1).AddDays(i));
+        Assert.Equal(143, Text(new CommandSMS_SetupType2(g, loc)).Length);
     }
 
     [Fact]
@@ -124,6 +129,18 @@ public class TextTests
         Assert.Equal("abc", string.Concat(rx.Select(r => r.theMessage)));
         rx.Sort(new SMSReceiveComparer(true));
         Assert.Equal("cba", string.Concat(rx.Select(r => r.theMessage)));
+
+        // A status-only record has no time of its own; it is still listed and shown.
+        SMSReceive status = new SMSReceive("4", "Delivered", 0);
+        Assert.EndsWith(",,", status.GetLogString());
+        Assert.EndsWith("SMS received from .", status.GetDisplayString());
+
+        // Messages made a second apart in the same minute, at the same hundredth, get their own ids.
+        while (DateTime.Now.Second > 57) System.Threading.Thread.Sleep(100);
+        SMSReceive made = new SMSReceive("a", "310");
+        System.Threading.Thread.Sleep(1000);
+        while ((DateTime.Now.Millisecond / 10).ToString("00") != made.TransID.Substring(made.TransID.Length - 2)) { }
+        Assert.NotEqual(made.TransID, new SMSReceive("b", "310").TransID);
 
         List<SMSTransmit> tx = new List<SMSTransmit>
         {

@@ -269,7 +269,7 @@ namespace FENLALIO
         public override int IsValid(byte[] tc, int len)
         {
             int n;
-            if (len == (n = tc[6] * 256 + tc[7]))
+            if ((len >= 8) && (len == (n = tc[6] * 256 + tc[7])))
             {
                 if (tc[2] == 0x67)
                 {

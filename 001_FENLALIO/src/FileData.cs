@@ -1163,11 +1163,10 @@ namespace FENLALIO
 
                 foreach (MasterGroup mg in theMasterGroups)
                 {
-                    // Only master groups flagged dirty are written. The flag is cleared before the
-                    // database call.
+                    // Only master groups flagged dirty are written. The flag is cleared once the
+                    // database calls succeed, so a failed one is tried again on the next save.
                     if (mg.IsDirty)
                     {
-                        mg.IsDirty = false;
                         myCommand.CommandText = ("UPDATE a SET  a.MasterGroupNumber = " + mg.MasterGroupNumber + " FROM MasterGroups a WHERE a.MasterGroupNumber = ' "
                          + mg.MasterGroupNumber + "' ");
                         int k = myCommand.ExecuteNonQuery();
@@ -1176,6 +1175,7 @@ namespace FENLALIO
                             myCommand.CommandText = "INSERT INTO MasterGroups (MasterGroupNumber) VALUES ( " + mg.MasterGroupNumber + " ) ";
                             k = myCommand.ExecuteNonQuery();
                         }
+                        mg.IsDirty = false;
                     
                     }
                 }
@@ -1212,7 +1212,6 @@ namespace FENLALIO
                         // cleared before each set is added.
                         if (g.IsDirty)
                         {
-                            g.IsDirty = false;
                             myCommand.Parameters.Clear();
                             myCommand.Parameters.AddWithValue("@GroupName", SqlValue(g.GroupName));
                             myCommand.CommandText = ("UPDATE a SET  a.GroupName = @GroupName ,a.GroupNumber = '" + g.GroupNumber + "' " +
@@ -1225,6 +1224,7 @@ namespace FENLALIO
                                     g.MasterGroupNumber + "," + g.GroupNumber + " , @GroupName )";
                                 k = myCommand.ExecuteNonQuery();
                             }
+                            g.IsDirty = false;
                         }
                     }
                 }
@@ -1263,7 +1263,6 @@ namespace FENLALIO
                         {
                             if (i.IsDirty)
                             {
-                                i.IsDirty = false;
                                 myCommand.Parameters.Clear();
                                 myCommand.Parameters.AddWithValue("@LocationName", SqlValue(i.Name));
                                 myCommand.Parameters.AddWithValue("@IPAddress", SqlValue(i.IPAddress));
@@ -1281,6 +1280,7 @@ namespace FENLALIO
                                           + ", @IPAddress,@AssetTag,@StreetAddress,@ClockType,@LocationType)";
                                     k = myCommand.ExecuteNonQuery();
                                 }
+                                i.IsDirty = false;
                             }
                         }
                     }
@@ -1320,9 +1320,8 @@ namespace FENLALIO
                         {
                             if (i.IsDirty)
                             {
-                                // The flag is cleared before the statements run. If the database
-                                // call throws, the plan stays marked clean in memory.
-                                i.IsDirty = false;
+                                // The flag is cleared after the statements run. If the database
+                                // call throws, the plan stays dirty and is saved again next time.
                                 i.MakeStepsDirty();
                                 myCommand.Parameters.Clear();
                                 myCommand.Parameters.AddWithValue("@DayplanName", SqlValue(i.DayPlanName));
@@ -1336,6 +1335,7 @@ namespace FENLALIO
                                         i.MasterGroupNumber + "," + i.GroupNumber + ",@DayplanName," + i.DayPlanNumber + ")";
                                     k = myCommand.ExecuteNonQuery();
                                 }
+                                i.IsDirty = false;
                             }
                         }
                     }

@@ -35,10 +35,11 @@ namespace FENLALIO
         private SQLConnectionM2M fsql;
 
         /// <summary>
-        /// Rebuilds the whole in-memory tree from SQL for this agency. Returns false only when the
-        /// agency lookup fails, and in that case the in-memory data is left untouched. An agency
-        /// that is not found gives an ID of 0. That is not below zero, so the old data is still
-        /// cleared and the read simply finds nothing.
+        /// Rebuilds the whole in-memory tree from SQL for this agency. Returns false when the agency
+        /// lookup fails, and in that case the in-memory data is left untouched, or when a later
+        /// query fails, which leaves the tree read so far. An agency that is not found gives an ID
+        /// of 0. That is not below zero, so the old data is still cleared and the read simply finds
+        /// nothing.
         /// </summary>
         public override bool ReadData()
         {
@@ -60,30 +61,37 @@ namespace FENLALIO
 
             // Master groups must exist in memory before ReadGroupsSQL runs. It looks each one up
             // with FindMasterGroup and uses the result without a null check.
-            this.ReadMasterGroupsSQL(mgid);
-            foreach (MasterGroup mg in this.theMasterGroups)
+            try
             {
-                // Each call here runs a separate agency lookup and query, so the number of round
-                // trips grows with the number of master groups.
-                gpid = this.FindSQLID(mg);
-
-                this.ReadGroupsSQL(gpid);
-
-                foreach (Group gp in mg.theGroups)
+                this.ReadMasterGroupsSQL(mgid);
+                foreach (MasterGroup mg in this.theMasterGroups)
                 {
-                    // ReadSQL clears theLocs first, so the same list can be reused for every
-                    // group. The locations are copied into the group right after the read.
-                    this.ReadSQL(ref theLocs, gp.GroupID);    // Get all Locations in gp.GroupID
-                    foreach (Location loc in theLocs)
+                    // Each call here runs a separate agency lookup and query, so the number of round
+                    // trips grows with the number of master groups.
+                    gpid = this.FindSQLID(mg);
+
+                    this.ReadGroupsSQL(gpid);
+
+                    foreach (Group gp in mg.theGroups)
                     {
-                        gp.theLocations.Add(loc);       // Load all Locations into Group
+                        // ReadSQL clears theLocs first, so the same list can be reused for every
+                        // group. The locations are copied into the group right after the read.
+                        this.ReadSQL(ref theLocs, gp.GroupID);    // Get all Locations in gp.GroupID
+                        foreach (Location loc in theLocs)
+                        {
+                            gp.theLocations.Add(loc);       // Load all Locations into Group
+                        }
+                        // DecodeSQL runs only after every location of the group has been added. It may
+                        // depend on the full set.
+                        gp.DecodeSQL();
                     }
-                    // DecodeSQL runs only after every location of the group has been added. It may
-                    // depend on the full set.
-                    gp.DecodeSQL();
+
+
                 }
-
-
+            }
+            catch (SqlException)
+            {
+                return false;
             }
 
             return true;
@@ -122,6 +130,7 @@ namespace FENLALIO
             }
             catch (SqlException SQLEx)
             {
+                throw;
             }
             finally
             {
@@ -181,6 +190,7 @@ namespace FENLALIO
             }
             catch (SqlException SQLEx)
             {
+                throw;
             }
             finally
             {
@@ -263,6 +273,7 @@ namespace FENLALIO
             }
             catch (SqlException SQLEx)
             {
+                throw;
             }
             finally
             {
@@ -327,9 +338,10 @@ namespace FENLALIO
             // because -1 matches no AgencyID.
             if (gpid == 0)
             {   // Put Group in SQL, the Locations come along
-                // The row is created under newnum, but the lookup below uses theGroup's current
-                // number. The two agree only when newnum equals theGroup.GroupNumber.
+                // The row is created under newnum, and the group takes that number before the
+                // lookup below, so the lookup finds the new row.
                 this.FindCreateGroup(theGroup.MasterGroupNumber, newnum);
+                theGroup.GroupNumber = newnum;
                 // FindCreateGroup has just inserted the row, so this lookup now returns its ID.
                 gpid = this.FindSQLID(theGroup);    // Get the Group ID
                 foreach (Location theLoc in theGroup.theLocations)
@@ -656,6 +668,7 @@ namespace FENLALIO
             }
             catch (SqlException SQLEx)
             {
+                throw;
             }
             finally
             {
@@ -994,8 +1007,8 @@ namespace FENLALIO
         }
 
         /// <summary>
-        /// Stores the read clock's received bytes and the current local time. The time goes in as
-        /// text in the machine's current culture format, which SQL Server must be able to parse.
+        /// Stores the read clock's received bytes and the current local time. The time goes in as a
+        /// parameter, so no culture's date format is involved.
         /// </summary>
         public override void SaveReadData(Location loc)
         {
@@ -1010,12 +1023,13 @@ namespace FENLALIO
                 SqlCommand SQLCmd = new SqlCommand();
                 SQLCmd.Connection = SQLConn;
                 SQLCmd.CommandText = "UPDATE a SET  a.readClock = @MS " +
-                                     ",a.readTime = '" + System.DateTime.Now.ToString() + "' " +
+                                     ",a.readTime = @readTime " +
                                      "FROM Locations a WHERE a.LocationID = " + docNumber;
 
                 byte[] MS = loc.GetReadClock().GetRxData();
                 // The binary parameter is sized to the exact byte count.
                 SQLCmd.Parameters.Add("MS", System.Data.SqlDbType.Binary, MS.Length).Value = MS;
+                SQLCmd.Parameters.AddWithValue("@readTime", System.DateTime.Now);
                 SQLCmd.ExecuteNonQuery();
             }
             catch (SqlException SQLEx)
@@ -1029,8 +1043,8 @@ namespace FENLALIO
         }
 
         /// <summary>
-        /// Stores the status text and the current local time. As in SaveReadData, the time is
-        /// written in the machine's culture format.
+        /// Stores the status text and the current local time. As in SaveReadData, the time goes in
+        /// as a parameter.
         /// </summary>
         public override void SaveStatusData(Location loc)
         {
@@ -1044,9 +1058,10 @@ namespace FENLALIO
                 SqlCommand SQLCmd = new SqlCommand();
                 SQLCmd.Connection = SQLConn;
                 SQLCmd.CommandText = "UPDATE a SET  a.statusData = @statusdata " +
-                                     ", a.statusTime = '" + System.DateTime.Now.ToString() + "' " +
+                                     ", a.statusTime = @statusTime " +
                                      "FROM Locations a WHERE a.LocationID = " + locid;
                 SQLCmd.Parameters.AddWithValue("@statusdata", SQLText(loc.GetStatusClock().StatusData));
+                SQLCmd.Parameters.AddWithValue("@statusTime", System.DateTime.Now);
 
                 SQLCmd.ExecuteNonQuery();
             }

@@ -54,11 +54,18 @@ namespace FENLALIO
             int loop = 1;
             AllDone = false;
             Started = DateTime.Now;
-            while (!AllDone)
+            try
             {
-                this.ControlLoop();
-                Thread.Sleep(10);
-                loop += 1;
+                while (!AllDone)
+                {
+                    this.ControlLoop();
+                    Thread.Sleep(10);
+                    loop += 1;
+                }
+            }
+            finally
+            {
+                tcpClient.Close();
             }
         }
 

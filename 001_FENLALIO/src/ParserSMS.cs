@@ -408,7 +408,9 @@ namespace FENLALIO
                             {
                                 //-- Read Day Plans
                                 i = 10; // skip the header
-                                while (this.RxBuffer[i] != '*')
+                                // The data ends at the '*' three characters before the CRC, so
+                                // step counts that do not match the data stop there.
+                                while ((this.RxBuffer[i] != '*') && (i < this.RxIn - 4))
                                 {
                                     //-- Decode next
                                     dayNumber = SYLAVIOConstants.DecodePageNumber(this.RxBuffer[i++]);
@@ -418,7 +420,7 @@ namespace FENLALIO
                                     if (stepCount > 0)
                                     {
                                         DayPlan dp = new DayPlan(pg1, pg2, dayNumber);
-                                        for (int o = 0; o < stepCount; o++)
+                                        for (int o = 0; (o < stepCount) && (i < this.RxIn - 4); o++)
                                         {
                                             byte hours = 0,
                                                 minutes = 0,

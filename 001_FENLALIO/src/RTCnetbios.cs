@@ -49,11 +49,18 @@ namespace FENLALIO
             AllDone = false;
             Started = DateTime.Now;
 
-            while (!AllDone)
+            try
             {
-                ControlLoop();
-                System.Threading.Thread.Sleep(10);
-                iii++;
+                while (!AllDone)
+                {
+                    ControlLoop();
+                    System.Threading.Thread.Sleep(10);
+                    iii++;
+                }
+            }
+            finally
+            {
+                tcpClient.Close();
             }
         }
 
@@ -167,6 +174,8 @@ namespace FENLALIO
 
                         if (gp == null) // MasterGroup recon.
                         {
+                            // A master group that does not exist has no clocks to send to.
+                            if (mg != null)
                             foreach (Group gg in mg.theGroups)
                             {
                                 foreach (Location ll in gg.theLocations)
@@ -396,6 +405,8 @@ namespace FENLALIO
 
                         if (gp == null) // MasterGroup recon.
                         {
+                            // A master group that does not exist has no clocks to send to.
+                            if (mg != null)
                             foreach (Group gg in mg.theGroups)
                             {
                                 foreach (Location ll in gg.theLocations)

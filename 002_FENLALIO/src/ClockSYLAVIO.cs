@@ -424,6 +424,9 @@ namespace FENLALIO
             mt = 60 * (dt.Hour * 60 + dt.Minute) + dt.Second;
             ct %= (24 * 60 * 60);
             mt %= (24 * 60 * 60);
+            // Times on either side of midnight are compared across it.
+            if ((mt - ct) > 12 * 60 * 60) mt -= 24 * 60 * 60;
+            if ((ct - mt) > 12 * 60 * 60) ct -= 24 * 60 * 60;
 
             if ((mt - ct) > 150) ret = false;
             if ((ct - mt) > 150) ret = false;

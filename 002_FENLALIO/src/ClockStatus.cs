@@ -32,7 +32,7 @@ namespace FENLALIO
         public void SetStatusData(String sd, DateTime dt)
         {
             if (sd == null) return;
-            if (sd.Count() < 20)  // noe we wont see anything with a missing status
+            if (sd.Count() < 34)  // noe we wont see anything with a missing status
                 return;
             // The read time is kept even when the dates below fall back to unknown.
             _statusReadTime = dt;

@@ -102,14 +102,14 @@ namespace LibraryConstants
 
         public SMSReceive(string mess, string imsi)
         {
-            int tid;
+            long tid;
             DateTime dt = DateTime.Now;
             tid = dt.DayOfYear;
-            // The id is built as day-of-year, then minutes of the day, then hundredths of a
-            // second. Day 45 at 10:30:00.57 gives (45*10000+630)*100+57 = 45063057. Two ids made
-            // in the same hundredth of a second are equal.
-            tid = tid * 10000 + 60 * DateTime.Now.Hour + DateTime.Now.Minute;
-            tid = tid * 100 + DateTime.Now.Millisecond / 10;
+            // The id is built as day-of-year, then minutes of the day, then seconds, then
+            // hundredths of a second. Day 45 at 10:30:07.57 gives ((45*10000+630)*100+7)*100+57 =
+            // 4506300757. Two ids made in the same hundredth of a second are equal.
+            tid = tid * 10000 + 60 * dt.Hour + dt.Minute;
+            tid = (tid * 100 + dt.Second) * 100 + dt.Millisecond / 10;
 
             _theMessage = mess;
             _IMSI = imsi;
@@ -122,11 +122,11 @@ namespace LibraryConstants
 
         public SMSReceive()
         {
-            int tid;
+            long tid;
             DateTime dt = DateTime.Now;
             tid = dt.DayOfYear;
-            tid = tid * 10000 + 60 * DateTime.Now.Hour + DateTime.Now.Minute;
-            tid = tid * 100 + DateTime.Now.Millisecond / 10;
+            tid = tid * 10000 + 60 * dt.Hour + dt.Minute;
+            tid = (tid * 100 + dt.Second) * 100 + dt.Millisecond / 10;
 
             _theMessage = "Empty";
             _IMSI = "0";
@@ -173,8 +173,8 @@ namespace LibraryConstants
             TimeSpan difft = unow - cnow;
             // Subtracts the current UTC offset, so a timestamp from the other side of a
             // daylight-saving change is shifted by today's offset, not the one in force at that
-            // time.
-            cnow = timeStamp - difft;
+            // time. A status-only record's minimum timestamp is shown as it is.
+            cnow = (timeStamp == DateTime.MinValue) ? timeStamp : timeStamp - difft;
 
             rv = cnow.ToShortDateString() + " " + cnow.ToLongTimeString();
             rv += "," + IMSI;
@@ -188,7 +188,7 @@ namespace LibraryConstants
             DateTime cnow = DateTime.Now;
             DateTime unow = DateTime.Now.ToUniversalTime();
             TimeSpan difft = unow - cnow;
-            cnow = timeStamp - difft;
+            cnow = (timeStamp == DateTime.MinValue) ? timeStamp : timeStamp - difft;
 
             rv = cnow.ToShortDateString() + " " + cnow.ToLongTimeString();
             rv += " : SMS received from " + IMSI + ".";

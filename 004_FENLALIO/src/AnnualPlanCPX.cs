@@ -148,6 +148,8 @@ namespace FENLALIO
                 _startdate = new DateTime( 0 );
                 _enddate = new DateTime( 0 );
             }
+            // A bad start date clears the end date too, so the entry is not expanded from year 1.
+            if( _startdate == new DateTime( 0 ) ) _enddate = _startdate;
 
             _dayplannumber = dpn;
             if( _dayplannumber == 0 )
@@ -187,11 +189,11 @@ namespace FENLALIO
             _dayplannumber = dpn;
             if( _dayplannumber == 100 ) { _dayplannumber = 0; }
             _iscprvacation = false;
-            // Day plan 0 counts as a vacation only when the two dates fall on different days of
-            // the year; a single holiday date does not.
+            // Day plan 0 counts as a vacation only when the two dates fall on different days; a
+            // single holiday date does not.
             if( dpn == 0 )
             {
-                if( start.DayOfYear != end.DayOfYear ) _iscprvacation = true;
+                if( start.Date != end.Date ) _iscprvacation = true;
                 this.DayPlanName = "Holiday";
             }
             else this.DayPlanName = "DayPlan " + dpn;

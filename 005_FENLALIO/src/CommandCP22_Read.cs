@@ -115,6 +115,7 @@ namespace FENLALIO
 
                     catch ( SocketException e )
                     {
+                        tcpClock.Close();
                         CommandState = 99;
                         return false;
                     }
@@ -154,6 +155,9 @@ namespace FENLALIO
 
                     if ( ct.TotalSeconds > 9.0 )
                     {
+                        // The check below ends the command at once, so the connection is closed
+                        // here.
+                        tcpClock.Close();
                         CommandState = 2;
                         break;
                     }
@@ -346,7 +350,8 @@ namespace FENLALIO
                     ReturnLen = theCommandWrite.GetCommand();
                     toSendCmd = new Byte[ReturnLen];
                     theCommandWrite.GetCommand( toSendCmd );
-                    _clientsocket.Send( toSendCmd );
+                    if ( _clientsocket != null )
+                        _clientsocket.Send( toSendCmd );
                     return false;
 
 
@@ -500,7 +505,8 @@ namespace FENLALIO
                     ReturnLen = theCommandWrite.GetCommand();
                     toSendCmd = new Byte[ReturnLen];
                     theCommandWrite.GetCommand( toSendCmd );
-                    _clientsocket.Send( toSendCmd );
+                    if ( _clientsocket != null )
+                        _clientsocket.Send( toSendCmd );
                     CommandState = 99;
                     break;
 

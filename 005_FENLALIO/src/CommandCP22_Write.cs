@@ -196,8 +196,9 @@ namespace FENLALIO
         }
 
         /// <summary>
-        /// Returns 0 when the frame is too short or shorter than its own length field, 2 when the
-        /// end marker is missing, and 1 when the frame is complete.
+        /// Returns 0 when the frame is too short, shorter than its own length field or that field is
+        /// too small to hold the end marker, 2 when the end marker is missing, and 1 when the frame
+        /// is complete.
         /// </summary>
         public override int IsValid(byte[] tc, int len)
         {
@@ -213,7 +214,7 @@ namespace FENLALIO
             rl *= 256;
             rl += tc[6];
 
-            if (len < rl)
+            if ((len < rl) || (rl < 3))
                 return 0;
 
             // The '*' end marker sits three bytes before the stated length.

@@ -74,7 +74,7 @@ namespace FENLALIO
             // to 18 of them.
             foreach (AnnualPlanCPX ap in theAnnualPlans)
             {
-                if (apCount >= 18)
+                if ((apCount >= 18) && (bytesleft < 18))
                 {
                     ap.FillSMSData(s2, len);
                     len += 7;

@@ -367,7 +367,16 @@ namespace FENLALIO
                         {
                             CommandState = 1;
                             serverStream = tcpClock.GetStream();
-                            serverStream.Write(SendMe, 0, SendMeLength);
+                            try
+                            {
+                                serverStream.Write(SendMe, 0, SendMeLength);
+                            }
+                            catch (System.IO.IOException)
+                            {
+                                // A reset right after connect closes the connection in state 2.
+                                CommandState = 2;
+                                return true;
+                            }
                             CountDown = DateTime.Now;
                             // Allows one second per 250 bytes plus one: a 600-byte message gets 3
                             // seconds.
@@ -414,10 +423,12 @@ namespace FENLALIO
                 SendMeLength = 0;
                 return false;
             }
-            // Hard limit of 60 seconds from the start of this send, whatever the state.
+            // Hard limit of 60 seconds from the start of this send, whatever the state. An open
+            // connection is closed.
             ts = CurrentTime - _startTime;
             if (ts.TotalSeconds > 60)
             {
+                if (tcpClock != null) tcpClock.Close();
                 return (false);
             }
 

@@ -50,9 +50,8 @@ namespace FENLALIO
         }
 
         /// <summary>
-        /// Copies day plans, annual plans, the weekday default plans and locations one by one, but
-        /// the override object stays at the fresh instance made by the field initialiser, and the
-        /// tree nodes are not copied.
+        /// Copies day plans, annual plans, the weekday default plans, the override plan and locations
+        /// one by one; the tree nodes are not copied.
         /// </summary>
         public Group(Group theGP)
             : base(theGP.MasterGroupNumber, theGP.GroupNumber)
@@ -62,6 +61,12 @@ namespace FENLALIO
             for (int dow = 0; dow < 7; dow++)
             {
                 theDefaultPlan.SetDefaultPlan(dow, theGP.theDefaultPlan.GetDefaultPlan(dow));
+            }
+            theOverride.Enabled = theGP.theOverride.Enabled;
+            theOverride.DayPlanNumber = theGP.theOverride.DayPlanNumber;
+            foreach (Step st in theGP.theOverride.theSteps)
+            {
+                theOverride.theSteps.Add(new Step(st));
             }
             foreach (DayPlan dp in theGP.theDayPlans)
             {
@@ -117,8 +122,8 @@ namespace FENLALIO
         }
 
         /// <summary>
-        /// Any node whose full path starts with the group name counts as ours, so two groups whose
-        /// names share a prefix can both claim a node.
+        /// Any node whose full path is the group name, or starts with it and a path separator,
+        /// counts as ours.
         /// </summary>
         public bool IsYourNode(TreeNode v)
         {
@@ -126,7 +131,7 @@ namespace FENLALIO
             {
                 return false;
             }
-            if (v.FullPath.StartsWith(GetTreeName()))
+            if ((v.FullPath == GetTreeName()) || v.FullPath.StartsWith(GetTreeName() + v.TreeView.PathSeparator))
             {
                 return true;
             }
@@ -439,14 +444,15 @@ namespace FENLALIO
             theDefaultPlan = from.theDefaultPlan;
             GroupName = from.GroupName;
 
-            // Location numbers index these arrays directly, so they must lie in 0..99; index 0 is
-            // never compared and location 0 is never added or removed here.
-            bool[] from_used = new bool[100];
-            bool[] to_used = new bool[100];
+            // Location numbers index these arrays directly, so they must lie in 0..103, the range of
+            // the location bitmap; index 0 is never compared and location 0 is never added or
+            // removed here.
+            bool[] from_used = new bool[104];
+            bool[] to_used = new bool[104];
 
             int i;
 
-            for (i = 1; i <= 99; i++)
+            for (i = 1; i <= 103; i++)
             {
                 from_used[i] = false;
                 to_used[i] = false;
@@ -461,7 +467,7 @@ namespace FENLALIO
             }
             // DeleteData has already emptied theLocations, so to_used is all false and this only
             // recreates the source's locations as new blank ones.
-            for (i = 1; i <= 99; i++)
+            for (i = 1; i <= 103; i++)
             {
                 if (to_used[i] && (!from_used[i]))
                 {
@@ -853,8 +859,9 @@ namespace FENLALIO
                     break;
                 }
              }
-            // Closes a run still open at the end of the window on the last day scanned.
-            if (theAC != null)
+            // Closes a run still open at the end of the window on the last day scanned, unless the
+            // clock's annual entry limit is already reached.
+            if ((theAC != null) && (tps.Count < SYLAVIOConstants.AP22_ANNUALPLANMAX))
             {
                 tm = tm.AddDays(-1);
                 theAC.SetEndTime(tm);

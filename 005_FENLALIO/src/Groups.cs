@@ -72,7 +72,7 @@ namespace FENLALIO
                     dt1 = new DateTime(y, m, d, 12, 0, 0);
                     dt2 = new DateTime(yy, mm, dd, 12, 0, 0);
                     ap = new AnnualPlanCPX(pg, dt1, dt2);
-                    if (y < 2020) tp.Nodes.Add(ap.ListString);
+                    tp.Nodes.Add(ap.ListString);
                  }
             }
         }

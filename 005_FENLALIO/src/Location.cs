@@ -103,7 +103,10 @@ namespace FENLALIO
             WriteMe = false;
             ReadMe = false;
 
-            _clocktype = 3;  // default
+            // ct is the clock type's name, as ClockTypeString gives it; an unknown name keeps
+            // the default.
+            _clocktype = Array.IndexOf( new string[] { "CPR2102", "AP22", "CPRWALK", "CP22" }, ct );
+            if ( _clocktype < 0 ) _clocktype = 3;  // default
 
             _dbCell = 0;
         }

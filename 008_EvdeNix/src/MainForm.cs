@@ -84,6 +84,7 @@ namespace EvdeNix
             buttonManOFF.Enabled = (testMode == 0);
             buttonManualOn.Enabled = (testMode == 0);
             buttonRW.Enabled = (testMode == 0);
+            buttonTest.Enabled = (testMode == 0);
 
             // testMode codes: 0 is serial setup, 1–7 is the loopback test, 100–107 is manual
             // on/off, 200–201 is serial number assignment, and 500–510 is the CP22 write/read
@@ -120,7 +121,17 @@ namespace EvdeNix
                 case 2:     // write the IP connection
                     testString = DateTime.Now.ToLongTimeString();
                     sendMe = System.Text.Encoding.ASCII.GetBytes(testString);
-                    theStream.Write(sendMe, 0, sendMe.Length);
+                    // If the unit has dropped the connection, the test fails and case 7 closes it.
+                    try
+                    {
+                        theStream.Write(sendMe, 0, sendMe.Length);
+                    }
+                    catch(Exception)
+                    {
+                        listBox1.Items.Add("Test Failure");
+                        testMode = 7;
+                        break;
+                    }
                     testMode = testMode + 1;
                     break;
 
@@ -160,11 +171,20 @@ namespace EvdeNix
                 case 6:     // monitor the IP connect
                     // At most 30 bytes are read. When ct is 0 the logged text is empty.
                     sendMe = new byte[30];
-                    if(theStream.DataAvailable)
+                    try
                     {
-                        ct = theStream.Read(sendMe, 0, 30);
+                        if(theStream.DataAvailable)
+                        {
+                            ct = theStream.Read(sendMe, 0, 30);
+                        }
+                        else ct = 0;
                     }
-                    else ct = 0;
+                    catch(Exception)
+                    {
+                        listBox1.Items.Add("Test Failure");
+                        testMode = 7;
+                        break;
+                    }
 
                     // This is a post-decrement starting from 5, so the loop back to case 2 runs
                     // for testCount 5, 4, 3, 2, 1 and 0. That makes six write/read rounds before
@@ -312,10 +332,13 @@ namespace EvdeNix
                     int sendCount2 = tr.GetCommand();
                     sendMe = new byte[sendCount2];
                     sendCount2 = tr.GetCommand(sendMe);
-                    // If the unit closed the connection after the write, reconnect before sending
-                    // the read request.
+                    // If the unit closed the connection after the write, reconnect on a new client
+                    // before sending the read request; a closed one cannot connect again.
                     if(theSocket.Connected == false)
-                        theSocket.Connect(testIPAddress, 2001);
+                    {
+                        theSocket.Close();
+                        theSocket = new TcpClient(testIPAddress, 2001);
+                    }
                     theStream = theSocket.GetStream();
                     theStream.Write(sendMe, 0, sendCount2);
                     lastSent = DateTime.Now;
@@ -393,7 +416,10 @@ namespace EvdeNix
                     sendMe = new byte[sendCount2];
                     sendCount2 = tr.GetCommand(sendMe);
                     if(theSocket.Connected == false)
-                        theSocket.Connect(testIPAddress, 2001);
+                    {
+                        theSocket.Close();
+                        theSocket = new TcpClient(testIPAddress, 2001);
+                    }
                     theStream = theSocket.GetStream();
                     theStream.Write(sendMe, 0, sendCount2);
                     lastSent = DateTime.Now;
