@@ -3,7 +3,7 @@
 # there is no display. Power-cycle the stand-in with: pkill -HUP -f tsce2_unit.py
 set -e
 cd "$(dirname "$0")/.."
-dotnet build -v q -nologo 008_EvdeNix/EvdeNix.csproj
+dotnet build -v q -nologo EvdeNix/EvdeNix.csproj
 export TSCE2_TTY=${TSCE2_TTY:-/tmp/tsce2-console}
 rm -f "$TSCE2_TTY"
 python3 stubs/tsce2_unit.py --tty-link "$TSCE2_TTY" "$@" &
@@ -12,4 +12,4 @@ trap 'kill $unit' EXIT
 while [ ! -e "$TSCE2_TTY" ]; do sleep 0.2; done
 x=""
 [ -n "$DISPLAY" ] || x="xvfb-run -a"
-$x stubs/with-e2serial.sh mono 008_EvdeNix/bin/Debug/net48/EvdeNix.exe
+$x stubs/with-e2serial.sh mono EvdeNix/bin/Debug/net48/EvdeNix.exe
