@@ -35,14 +35,14 @@ namespace FENLALIO
         public override int IsValid(byte[] tc, int len)
         {
             if (len == 6)
-                if (tc[2] == (byte)0x61)
-                    return (1);
+                if (tc[2] == 0x61)
+                    return VALID;
                 else
-                    return (2);
+                    return INVALID;
             else if (len > 6)
-                return (2);
+                return INVALID;
             else
-                return (0);
+                return UNDECIDED;
         }
 
         public override bool HasClientCommo()
@@ -57,9 +57,7 @@ namespace FENLALIO
             int idx = 0;
             byte[] tb = new byte[200];
             ushort crc;
-            DateTime useDate = new DateTime();
-
-            useDate = DateTime.Now;
+            DateTime useDate = DateTime.Now;
 
             tb[idx++] = SYLAVIOConstants.ConvertAscii('A');
             tb[idx++] = SYLAVIOConstants.ConvertAscii('A');
@@ -108,27 +106,26 @@ namespace FENLALIO
 
         public override int IsValid(byte[] tc, int len)
         {
-            int n;
             if (len >= 8)
-                if (len == (n = tc[6] * 256 + tc[7]))
+                if (len == tc[6] * 256 + tc[7])
                 {
                     if (tc[2] == 0x66)
                     {
-                        _mg = (int)tc[3];
-                        _gp = SYLAVIOConstants.BCDtoHEX((int)tc[4]);
-                        _loc = SYLAVIOConstants.BCDtoHEX((int)tc[5]);
+                        _mg = tc[3];
+                        _gp = SYLAVIOConstants.BCDtoHEX(tc[4]);
+                        _loc = SYLAVIOConstants.BCDtoHEX(tc[5]);
                         //-- Save the data 
                         for (int i = 0; i < len; i++)
                             theBuffer[i] = tc[i];
                         theBufferIDX = len;
-                        return (1);
+                        return VALID;
                     }
                     else
-                        return (2);
+                        return INVALID;
                 }
                 else
-                    return (0);
-            return (0);
+                    return UNDECIDED;
+            return UNDECIDED;
         }
 
         public override int GetClientResponse(byte[] s, ref FileData fd)
@@ -169,17 +166,17 @@ namespace FENLALIO
             if (len == 8)
                 if (tc[2] == 0x63)
                 {
-                    _mg = (int)tc[3];
-                    _gp = (int)tc[4];
-                    return (1);
+                    _mg = tc[3];
+                    _gp = tc[4];
+                    return VALID;
                 }
                 else
-                    return (2);
+                    return INVALID;
 
             if (len > 8)
-                return (2);
+                return INVALID;
 
-            return (0);
+            return UNDECIDED;
         }
 
         public override int GetClientResponse(byte[] s, ref FileData fd)
@@ -189,7 +186,7 @@ namespace FENLALIO
             if (theGroup != null)
             {
                 CommandCP22_Write cw = new CommandCP22_Write_WithName(theGroup);
-                len = ((CommandSYLAVIO)cw).GetCommand(s);
+                len = cw.GetCommand(s);
             }
             else
                 len = 0;
@@ -216,16 +213,16 @@ namespace FENLALIO
             if (len == 7)
                 if (tc[2] == 0x62)
                 {
-                    _mg = (int)tc[3];
-                    return (1);
+                    _mg = tc[3];
+                    return VALID;
                 }
                 else
-                    return (2);
+                    return INVALID;
 
             if (len > 7)
-                return (2);
+                return INVALID;
 
-            return (0);
+            return UNDECIDED;
         }
 
         public override int GetClientResponse(byte[] s, ref FileData fd)
@@ -243,9 +240,9 @@ namespace FENLALIO
             {
                 gp = fd.FindGroup(_mg, i);
                 if (gp != null)
-                    tb[idx++] = (byte)1;
+                    tb[idx++] = 1;
                 else
-                    tb[idx++] = (byte)0;
+                    tb[idx++] = 0;
             }
             len = SYLAVIOConstants.BuildCP22_CRC(tb, idx, s);
             return (len);
@@ -268,24 +265,23 @@ namespace FENLALIO
 
         public override int IsValid(byte[] tc, int len)
         {
-            int n;
-            if ((len >= 8) && (len == (n = tc[6] * 256 + tc[7])))
+            if ((len >= 8) && (len == tc[6] * 256 + tc[7]))
             {
                 if (tc[2] == 0x67)
                 {
-                    _mg = (int)tc[3];
-                    _gp =(int)tc[4];
-                    _loc = (int)tc[5];
+                    _mg = tc[3];
+                    _gp = tc[4];
+                    _loc = tc[5];
                     for (int i = 0; i < len; i++)
                         theBuffer[i] = tc[i];
                     theBufferIDX = len;
-                    return (1);
+                    return VALID;
                 }
                 else
-                    return (2);
+                    return INVALID;
             }
             else
-                return (0);
+                return UNDECIDED;
         }
 
         public override int GetClientResponse(byte[] s, ref FileData fd)
@@ -328,16 +324,16 @@ namespace FENLALIO
             if (len == 9)
                 if (tc[2] == 0x64)
                 {
-                    _mg = (int)tc[3];
-                    _gp =(int)tc[4];
-                    _loc = (int)tc[5];
-                    return (1);
+                    _mg = tc[3];
+                    _gp = tc[4];
+                    _loc = tc[5];
+                    return VALID;
                 }
                 else
-                    return (2);
+                    return INVALID;
             if (len > 9)
-                return (2);
-            return (0);
+                return INVALID;
+            return UNDECIDED;
         }
 
         public override int GetClientResponse(byte[] s, ref FileData fd)
@@ -365,9 +361,9 @@ namespace FENLALIO
             tb[idx++] = (byte)theLocation.ClockType;
             //-- If is disabled
             if (theLocation.Disabled)
-                tb[idx++] = (byte)1;
+                tb[idx++] = 1;
             else
-                tb[idx++] = (byte)0;
+                tb[idx++] = 0;
 
             //-- send name
             tb[idx++] = (byte)theLocation.Name.Length;
@@ -409,12 +405,12 @@ namespace FENLALIO
         {
             if (len == 16)
                 if (tc[2] == 0x65)
-                    return (1);
+                    return VALID;
                 else
-                    return (2);
+                    return INVALID;
             if (len > 16)
-                return (2);
-            return (0);
+                return INVALID;
+            return UNDECIDED;
         }
 
         public override int GetClientResponse(byte[] s, ref FileData fd)

@@ -196,9 +196,9 @@ namespace FENLALIO
 
         /// <summary>
         /// Reads locations.csv. A Location record needs at least six fields; a seventh field, if
-        /// present, is the asset tag, and without it the tag is empty. PhoneNumber, IMSI and Ignore
-        /// records only change a location that is already loaded. Such a record must therefore come
-        /// after that location's Location line, or it is dropped without notice.
+        /// present, is the IP address, and without it the address is empty. PhoneNumber, IMSI and
+        /// Ignore records only change a location that is already loaded. Such a record must
+        /// therefore come after that location's Location line, or it is dropped without notice.
         /// </summary>
         private void ReadLocations()
         {
@@ -211,10 +211,10 @@ namespace FENLALIO
                     int gp;
                     int mg;
                     int lc;
-                    string ipaddress;
+                    string locationType;
                     String[] s;
-                    string assTag;
-                    string assetos;
+                    string ipAddress;
+                    string name;
                     MasterGroup cmg;
                     Group cgp;
                     Location cloc;
@@ -225,30 +225,30 @@ namespace FENLALIO
                         s = line.Split(',');                       
                         if ((s[0] == "Location") && (s.Count() >= 6)) 
                         {                            
-                            // Location layout: Location,group,master group,ip
-                            // address,assetos,location number. Group comes before master group.
+                            // Location layout: Location,group,master group,location
+                            // type,name,location number. Group comes before master group.
                             gp = int.Parse(s[1]);
                             mg = int.Parse(s[2]);
-                            ipaddress = s[3];
-                            assetos = s[4];
+                            locationType = s[3];
+                            name = s[4];
                             lc = int.Parse(s[5]);
                             if (s.Count() >= 7)
                             {
-                                assTag = s[6];
+                                ipAddress = s[6];
                             }
                             else
                             {
-                                assTag = "";
+                                ipAddress = "";
                             }
                             if (s.Count() >= 8)
                             {
-                                int ftype;
-                                ftype = int.Parse(s[7]);
+                                int clockType;
+                                clockType = int.Parse(s[7]);
                             }
 
                             cmg = FindCreateMasterGroup(mg);
                             cgp = cmg.FindCreateGroup(gp);
-                            cloc = cgp.FindCreateLocation(ipaddress, assetos, lc, assTag);
+                            cloc = cgp.FindCreateLocation(locationType, name, lc, ipAddress);
                         }
                         if ((s[0] == "PhoneNumber") && (s.Count() == 5))
                         {

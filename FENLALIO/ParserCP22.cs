@@ -43,7 +43,6 @@ namespace FENLALIO
             this.RxNextIn = 0;
             this.RxNextRead = 0;
             this.ResetParser();
-            Started = new DateTime();
             Started = DateTime.Now;
             AllDone = false;
             this.KeepQuiet = quiet;
@@ -51,7 +50,6 @@ namespace FENLALIO
 
         public void SendThread()
         {
-            int loop = 1;
             AllDone = false;
             Started = DateTime.Now;
             try
@@ -60,7 +58,6 @@ namespace FENLALIO
                 {
                     this.ControlLoop();
                     Thread.Sleep(10);
-                    loop += 1;
                 }
             }
             finally
@@ -84,8 +81,7 @@ namespace FENLALIO
                 this.ResetParser();
             RxBuff[RxIn++] = c;
 
-            int caseVar = this.RxState;
-            switch (caseVar)
+            switch (this.RxState)
             {
                 case 0:
                     {
@@ -258,7 +254,7 @@ namespace FENLALIO
                     {
                         switch (thePossibleServerCommand.IsValid(RxBuff, RxIn))
                         {
-                            case 1:
+                            case CommandServer.VALID:
                                 {
                                     theServerCommand = this.thePossibleServerCommand;
                                     this.AddCommandDescription(theServerCommand.GetDisplayString());
@@ -266,7 +262,7 @@ namespace FENLALIO
                                     break;
                                 }
 
-                            case 2:
+                            case CommandServer.INVALID:
                                 {
                                     this.ResetParser();
                                     break;
@@ -329,7 +325,7 @@ namespace FENLALIO
                     {
                         switch (thePossibleClockCommand.IsValid(RxBuff, RxIn))
                         {
-                            case 1:
+                            case CommandServer.VALID:
                                 {
                                     this.theClockCommand = this.thePossibleClockCommand;
                                     this.AddCommandDescription(this.theClockCommand.GetDisplayString());
@@ -337,7 +333,7 @@ namespace FENLALIO
                                     break;
                                 }
 
-                            case 2:
+                            case CommandServer.INVALID:
                                 {
                                     this.ResetParser();
                                     break;
@@ -477,7 +473,6 @@ namespace FENLALIO
             }
 
             // Check for any outstanding Commands (Standard use 15 seconds)
-            ts = new TimeSpan();
             ts = DateTime.Now - Started;
             if (ts.TotalSeconds > 15)
                 AllDone = true;

@@ -96,8 +96,7 @@ namespace FENLALIO
                 this.ResetParser();
             this.RxBuffer[this.RxIn++] = c;
 
-            int caseVar = this.RxState;
-            switch (caseVar)
+            switch (this.RxState)
             {
                 case 0:
                     {
@@ -157,7 +156,7 @@ namespace FENLALIO
                     {
                         if ((c >= '0') && (c <= '9'))
                         {
-                            this.mg = (int)c - 0x30;
+                            this.mg = c - 0x30;
                             this.RxState += 1;
                         }
                         else
@@ -169,7 +168,7 @@ namespace FENLALIO
                     {
                         if ((c >= '0') && (c <= '9'))
                         {
-                            this.gp = 10 * ((int)c - 0x30);
+                            this.gp = 10 * (c - 0x30);
                             this.RxState += 1;
                         }
                         else
@@ -181,7 +180,7 @@ namespace FENLALIO
                     {
                         if ((c >= '0') && (c <= '9'))
                         {
-                            this.gp += (int)c - 0x30;
+                            this.gp += c - 0x30;
                             this.RxState = 16;
                         }
                         else
@@ -193,7 +192,7 @@ namespace FENLALIO
                     {
                         if ((c >= '0') && (c <= '9'))
                         {
-                            this.loc = 10 * ((int)c - 0x30);
+                            this.loc = 10 * (c - 0x30);
                             this.RxState += 1;
                         }
                         else
@@ -205,7 +204,7 @@ namespace FENLALIO
                     {
                         if ((c >= '0') && (c <= '9'))
                         {
-                            this.loc += (int)c - 0x30;
+                            this.loc += c - 0x30;
                             this.RxState = 18;
                         }
                         else
@@ -427,7 +426,7 @@ namespace FENLALIO
                                                 relays = 0;
                                             SYLAVIOConstants.DecodeHourRelay(this.RxBuffer[i++], ref hours, ref relays);
                                             minutes = (byte)SYLAVIOConstants.DecodePageNumber(this.RxBuffer[i++]);
-                                            dp.AddStep(new Step(pg1, pg2, dayNumber, (int)((hours * 60) + minutes), (int)relays));
+                                            dp.AddStep(new Step(pg1, pg2, dayNumber, (hours * 60) + minutes, relays));
                                         }
                                         theLocation.GetReadClock().AddDayPlan(dp);
                                     }
@@ -489,7 +488,7 @@ namespace FENLALIO
                                         {
                                             db = 10 * (RxBuffer[20] - '0');
                                             db += (RxBuffer[21] - '0');
-                                            theLocation.dbCell = (double)(2 * db) - 113;
+                                            theLocation.dbCell = (2 * db) - 113;
                                         }
                                         else
                                             theLocation.dbCell = 0;

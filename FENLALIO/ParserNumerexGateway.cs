@@ -37,7 +37,6 @@ namespace FENLALIO
             RxNextIn = 0;
             RxNextRead = 0;
             ResetParser();
-            Started = new DateTime();
             Started = DateTime.Now;
             AllDone = false;
             KeepQuiet = quiet;
@@ -45,7 +44,6 @@ namespace FENLALIO
     
         public void SendThread()
         {
-            int iii = 1;
             AllDone = false;
             Started = DateTime.Now;
 
@@ -55,7 +53,6 @@ namespace FENLALIO
                 {
                     ControlLoop();
                     System.Threading.Thread.Sleep(10);
-                    iii++;
                 }
             }
             finally
@@ -123,12 +120,12 @@ namespace FENLALIO
                 case 1200:
                     switch (thePossibleClockCommand.IsValid(RxBuff, RxIn))
                     {
-                        case (int)CommandServer.VALID:
+                        case CommandServer.VALID:
                             theClockCommand = thePossibleClockCommand;
                             AddCPRCommand(theClockCommand);
                             ResetParser();
                             break;
-                        case (int)CommandServer.INVALID:
+                        case CommandServer.INVALID:
                             ResetParser();
                             break;
                         default:
@@ -233,7 +230,6 @@ namespace FENLALIO
                 FindClientCommands();
             }
 
-            t = new TimeSpan();
             t = DateTime.Now.Subtract(Started);
             if (t.TotalSeconds > 15.0)
             {
@@ -287,7 +283,7 @@ namespace FENLALIO
 
             try
             {
-                using (StreamReader reader = new StreamReader(@path))
+                using (StreamReader reader = new StreamReader(path))
                 {
                     int idx = 0;
                     filelines[idx++] = "<" + who + ">\r\n";
@@ -544,8 +540,8 @@ namespace FENLALIO
 
 
             ln = 0;
-            h[ln++] = (byte)SYLAVIOConstants.ConvertAscii('A');
-            h[ln++] = (byte)SYLAVIOConstants.ConvertAscii('H');
+            h[ln++] = SYLAVIOConstants.ConvertAscii('A');
+            h[ln++] = SYLAVIOConstants.ConvertAscii('H');
 
             i = SYLAVIOConstants.BuildCP22_CRC(h, ln, s);
 
@@ -572,11 +568,11 @@ namespace FENLALIO
         {
             if (len < 7)
             {
-                return 0;
+                return UNDECIDED;
             }
             else
             {
-                int LenToUse = (((int)tc[5] * 256) + tc[6]);
+                int LenToUse = ((tc[5] * 256) + tc[6]);
                 if (LenToUse > theBuffer.Length)
                 {
                     return INVALID;
@@ -621,8 +617,8 @@ namespace FENLALIO
             theGroup.SetDayplanNames(theBuffer, theBufferIDX);
 
             ln = 0;
-            h[ln++] = (byte)SYLAVIOConstants.ConvertAscii('A');
-            h[ln++] = (byte)SYLAVIOConstants.ConvertAscii('I');
+            h[ln++] = SYLAVIOConstants.ConvertAscii('A');
+            h[ln++] = SYLAVIOConstants.ConvertAscii('I');
 
             b = SYLAVIOConstants.BuildCP22_CRC(h, ln, s);
 
@@ -682,10 +678,10 @@ namespace FENLALIO
             if (theGroup != null)
             {
                 ln = 0;
-                h[ln++] = (byte)SYLAVIOConstants.ConvertAscii('A');
-                h[ln++] = (byte)SYLAVIOConstants.ConvertAscii('I');
-                h[ln++] = (byte)SYLAVIOConstants.HEXtoBCD(_mg);
-                h[ln++] = (byte)SYLAVIOConstants.HEXtoBCD(_gp);
+                h[ln++] = SYLAVIOConstants.ConvertAscii('A');
+                h[ln++] = SYLAVIOConstants.ConvertAscii('I');
+                h[ln++] = SYLAVIOConstants.HEXtoBCD(_mg);
+                h[ln++] = SYLAVIOConstants.HEXtoBCD(_gp);
                 l2 = ln;
                 h[ln++] = 0;
                 h[ln++] = 0;
