@@ -97,16 +97,16 @@ namespace FENLALIO
                 if (err == 0) NodeMain.StateImageIndex = 1;
                 else NodeMain.StateImageIndex = 2;
 
-                NodeTimex = NodeMain.Nodes.Add(GetCLockTimeString());
+                NodeTime = NodeMain.Nodes.Add(GetCLockTimeString());
             } else {
                 NodeMain = tv.Nodes.Add(GetCLockTimeString());
-                NodeTimex = NodeMain;
+                NodeTime = NodeMain;
             }
 
             if ((err & 2) == 0) {
-                NodeTimex.StateImageIndex = 1;
+                NodeTime.StateImageIndex = 1;
             } else {
-                NodeTimex.StateImageIndex = 2;
+                NodeTime.StateImageIndex = 2;
             }
 
             if (this._relaystatus) {
@@ -224,8 +224,7 @@ namespace FENLALIO
         #endregion RecievedProcs
 
         protected override System.DateTime GetClockTime() {
-            System.DateTime dt = new System.DateTime();
-            dt = System.DateTime.Now;
+            System.DateTime dt = System.DateTime.Now;
             dt = new System.DateTime(dt.Year, dt.Month, dt.Day, theClockData[SYLAVIOConstants.CPR_HOUR], theClockData[SYLAVIOConstants.CPR_MINUTE], 0);
             return dt;
         }
@@ -289,11 +288,9 @@ namespace FENLALIO
                 if (td[idx++] != SYLAVIOConstants.ConvertAscii(SYLAVIOConstants.ConvertAscii('0') + MasterGroupNumber - 1)) return false;
             }
             if (idx >= len) return false;
-            int idx2;
             switch ((char)td[idx++]) {
                 case 'D': //default plan
-                    idx2 = idx + 4;
-                    idx = DecodePlan(td, idx2, len, SYLAVIOConstants.CPR_DEFAULTSTART);
+                    idx = DecodePlan(td, idx + 4, len, SYLAVIOConstants.CPR_DEFAULTSTART);
                     break;
                 case 'W':    //alternate plan
                     idx = DecodePlan(td, idx + 4, len, SYLAVIOConstants.CPR_ALTERNATESTART);

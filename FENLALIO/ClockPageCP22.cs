@@ -14,15 +14,15 @@ namespace FENLALIO
         {
 
             NodeMain = tv.Nodes.Add("CP22 Time Switch");
-            NodeTimex = NodeMain;
+            NodeTime = NodeMain;
 
             NodeMain.StateImageIndex = 0;
-            // NodeTimex is the same node as NodeMain, so this overwrites the state image 0 set
+            // NodeTime is the same node as NodeMain, so this overwrites the state image 0 set
             // just above: 1 when bit 2 is clear, 2 when set.
             if ((err & 2) == 0)
-                NodeTimex.StateImageIndex = 1;
+                NodeTime.StateImageIndex = 1;
             else
-                NodeTimex.StateImageIndex = 2;
+                NodeTime.StateImageIndex = 2;
 
             NodeClock = NodeMain.Nodes.Add("Time Switch Programming");
             if ((err & 1) == 0)

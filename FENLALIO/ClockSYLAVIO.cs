@@ -17,7 +17,7 @@ namespace FENLALIO
         protected System.DateTime _clocktime;
 
         public string ClockType;
-        protected TreeNode NodeMain, NodeTimex, NodeAnnuals, NodeDefaults, NodeDayplans, NodeCPRDefault, NodeCPRAlternate, NodeClock, NodeRelay;
+        protected TreeNode NodeMain, NodeTime, NodeAnnuals, NodeDefaults, NodeDayplans, NodeCPRDefault, NodeCPRAlternate, NodeClock, NodeRelay;
 
         private byte[] theRxData = new byte[SYLAVIOConstants.AP22_LENGTH];
         protected byte[] theClockData = new byte[SYLAVIOConstants.AP22_LENGTH];
@@ -113,7 +113,7 @@ namespace FENLALIO
             NodeCPRDefault = null;
             NodeCPRAlternate = null;
             NodeMain = null;
-            NodeTimex = null;
+            NodeTime = null;
             NodeAnnuals = null;
             NodeDefaults = null;
             NodeDayplans = null;
@@ -163,18 +163,18 @@ namespace FENLALIO
                 if (err == 0) NodeMain.StateImageIndex = 1;
                 else NodeMain.StateImageIndex = 2;
 
-                NodeTimex = NodeMain.Nodes.Add(GetCLockTimeString());
+                NodeTime = NodeMain.Nodes.Add(GetCLockTimeString());
             }
             else {
                 NodeMain = tv.Nodes.Add(GetCLockTimeString());
-                NodeTimex = NodeMain;
+                NodeTime = NodeMain;
             }
 
             if ((err & 2) == 0) {
-                NodeTimex.StateImageIndex = 1;
+                NodeTime.StateImageIndex = 1;
             }
             else {
-                NodeTimex.StateImageIndex = 2;
+                NodeTime.StateImageIndex = 2;
             }
 
             if (dbCell < 0) {
@@ -237,7 +237,7 @@ namespace FENLALIO
             if (v == NodeCPRDefault) return true;
             if (v == NodeCPRAlternate) return true;
             if (v == NodeMain) return true;
-            if (v == NodeTimex) return true;
+            if (v == NodeTime) return true;
             if (v == NodeAnnuals) return true;
             if (v == NodeDefaults) return true;
             if (v == NodeDayplans) return true;
@@ -441,7 +441,6 @@ namespace FENLALIO
 
         public bool CompareClockData(ClockSYLAVIO tc, ref int errmask) {
             int i;
-            System.DateTime dt = new System.DateTime();
 
             int sem = errmask;
             for (i = 0; i < 7; i++) {
@@ -452,7 +451,7 @@ namespace FENLALIO
             if (DSTEndMonth != tc.DSTEndMonth) errmask |= 64;
             if (DSTEndSunday != tc.DSTEndSunday) errmask |= 64;
             
-            dt = System.DateTime.Now;
+            System.DateTime dt = System.DateTime.Now;
             
             for (i = 0; i < SYLAVIOConstants.NUMDAYS; i++) {
                 byte t1 = this._thedefaultplan.GetDefaultPlan(dt);
