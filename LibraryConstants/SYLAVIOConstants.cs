@@ -302,13 +302,13 @@ namespace LibraryConstants
             if (c >= 'A' && c <= 'Z')
             {
                 rly = 1;
-                return (int)(c - 'A');
+                return c - 'A';
             }
 
             if (c >= 'a' && c <= 'z')
             {
                 rly = 0;
-                return (int)(c - 'a');
+                return c - 'a';
             }
             return 0;
         }
@@ -478,10 +478,8 @@ namespace LibraryConstants
         public static string scrubName(string inp)
         {
             string rv = "";
-            char c;
-            foreach (char element in inp)
+            foreach (char c in inp)
             {
-                c = element;
                 if (scrubCharOK(c)) rv += c;
             }
             return rv;
