@@ -94,7 +94,7 @@ namespace FENLALIO
             if (theAnnualPlans.Count <= idx)
                 return null;
 
-            return (AnnualPlanCPX)(theAnnualPlans[idx]);
+            return theAnnualPlans[idx];
         }
 
         /// <summary>

@@ -60,7 +60,6 @@ namespace FENLALIO
                 {
                     steperror = i;
                     result |= 0x04;
-                    steperror = i;
                     break;
                 }
             }

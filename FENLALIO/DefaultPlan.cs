@@ -44,7 +44,7 @@ namespace FENLALIO
 
         public TreeNode DrawMainTree( TreeNode tn )
         {
-            TreeNode[] tnDefPlans = new TreeNode[7]; ;
+            TreeNode[] tnDefPlans = new TreeNode[7];
 
             tnDefPlans[0] = new TreeNode( "Sunday " + theDefaults[0] );
             tnDefPlans[1] = new TreeNode( "Monday " + theDefaults[1] );

@@ -143,8 +143,7 @@ namespace FENLALIO
         /// </summary>
         public DateTime GetTime()
         {
-            DateTime t = new DateTime( 2000, 12, 25, _hour, _minute, 0 );
-            return t;
+            return new DateTime( 2000, 12, 25, _hour, _minute, 0 );
         }
 
         public DateTime StepTime
