@@ -91,28 +91,25 @@ namespace FENLALIO
         }
 
         /// <summary>
-        /// Only exactly 6 bytes is treated as a full manual frame. Longer input returns 2 and
-        /// shorter returns 0. Relay bits are decoded with the same bit mapping as GetCommand.
+        /// Only exactly 6 bytes is treated as a full manual frame. Longer input returns INVALID and
+        /// shorter returns UNDECIDED. Relay bits are decoded with the same bit mapping as GetCommand.
         /// </summary>
         public override int IsValid( byte[] tc, int len)
         {
             if (len == 6)
             {
-				_mg = SYLAVIOConstants.BCDtoHEX((int)tc[2]);
-				_gp = SYLAVIOConstants.BCDtoHEX((int)tc[3]);
-                _loc = SYLAVIOConstants.BCDtoHEX((int)tc[4]);
+				_mg = SYLAVIOConstants.BCDtoHEX(tc[2]);
+				_gp = SYLAVIOConstants.BCDtoHEX(tc[3]);
+                _loc = SYLAVIOConstants.BCDtoHEX(tc[4]);
 
-                 byte trb = (byte)1;
-                Relay1 = ((tc[5]&trb) > 0);
-
-                trb = (byte)2;
-                Relay2 = ((tc[5] & trb) > 0);
-                return 1;
+                Relay1 = ((tc[5] & 1) > 0);
+                Relay2 = ((tc[5] & 2) > 0);
+                return VALID;
             }
             else if (len > 6)
-                return 2;
+                return INVALID;
             else
-                return 0;    
+                return UNDECIDED;    
         }
 
         public override string GetDisplayString()
@@ -136,7 +133,7 @@ namespace FENLALIO
         /// </summary>
         public override bool ControlLoopNumerex()
         {
-            DateTime tn = new DateTime();
+            DateTime tn;
             bool stayin = true;
             TimeSpan ts;
 
@@ -187,7 +184,7 @@ namespace FENLALIO
         /// </summary>
         public override bool ControlLoopSylavioSMS()
         {
-            DateTime tn = new DateTime();
+            DateTime tn;
             bool stayin = true;
             TimeSpan ts;
             int CPRerrorCode = 0;

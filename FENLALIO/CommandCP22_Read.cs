@@ -7,8 +7,6 @@ using System.Collections.Generic;
 using LibraryNumerex;
 using LibraryConstants;
 
-// Time Commands
-
 namespace FENLALIO
 {
     public class CommandCP22_Read : CommandCP22
@@ -42,13 +40,13 @@ namespace FENLALIO
         public override int IsValid( Byte[] tc, int len )
         {
             if ( len < 3 )
-                return 0;
+                return UNDECIDED;
 
             if ( tc[1] != '7' )
-                return 2;
+                return INVALID;
 
             if (tc[2] != '9')
-                return 2;
+                return INVALID;
 
             if (len == 6)
             {
@@ -56,15 +54,15 @@ namespace FENLALIO
                  _gp = SYLAVIOConstants.BCDtoHEX(tc[4]);
                 _loc = SYLAVIOConstants.BCDtoHEX(tc[5]);
 
-                return 1;
+                return VALID;
             }
 
             if (len > 6)
             {
-                return 2;
+                return INVALID;
             }
 
-            return 0;
+            return UNDECIDED;
         }
 
         // convert the member data to a command
@@ -310,13 +308,13 @@ namespace FENLALIO
                         Byte[] theSMSMessage;
                         int i;
 
-                        ParserSMS2 thePrser = new ParserSMS2( ref theSMSRead );
+                        ParserSMS2 theParser = new ParserSMS2( ref theSMSRead );
 
                         foreach ( NumerexSMSBody s in theSMSList )
                         {
                             if ( s!=null)
                             {
-                                thePrser.AddString( s.theMessage );
+                                theParser.AddString( s.theMessage );
                                 CountDown = DateTime.Now.AddSeconds( 30 );
                                 theSMSRx.Add( s );
                                 theCmdSetup = new CommandSMS_SetupType3();
@@ -328,7 +326,7 @@ namespace FENLALIO
                                     theSMSMessage[i++] = (Byte)c;
                                 }
 
-                                if ( theCmdSetup.IsValid( theSMSMessage, i ) == 1 && theCmdSetup.HasDayplan9 )
+                                if ( theCmdSetup.IsValid( theSMSMessage, i ) == VALID && theCmdSetup.HasDayplan9 )
                                 {
                                     CommandState = 3;
                                 }
@@ -450,7 +448,7 @@ namespace FENLALIO
                             Byte[] theSMSMessage;
                             int i;
 
-                            ParserSMS2 thePrser = new ParserSMS2( ref theSMSRead );
+                            ParserSMS2 theParser = new ParserSMS2( ref theSMSRead );
 
                             for ( int j=0; j<10; j++ )
                             {
@@ -462,7 +460,7 @@ namespace FENLALIO
                                     break;
                                 }
 
-                                thePrser.AddString( sto );
+                                theParser.AddString( sto );
                                 CountDown = DateTime.Now.AddSeconds( 30 );
                                 theSMSRx.Add( new NumerexSMSBody( sto, sbo ) );
                                 theCmdSetup = new CommandSMS_SetupType3();
@@ -479,7 +477,7 @@ namespace FENLALIO
                                     theSMSMessage[i++] = (Byte)c;
                                 }
 
-                                if ( theCmdSetup.IsValid( theSMSMessage, i ) == 1 && theCmdSetup.HasDayplan9 )
+                                if ( theCmdSetup.IsValid( theSMSMessage, i ) == VALID && theCmdSetup.HasDayplan9 )
                                 {
                                     CommandState = 3;
                                 }

@@ -68,15 +68,15 @@ namespace FENLALIO
                  _gp = SYLAVIOConstants.BCDtoHEX(tc[3]);
                 _loc = SYLAVIOConstants.BCDtoHEX(tc[4]);
                 
-                return 1;
+                return VALID;
             }
 
             if ( len > 12 )
             {
-                return 2;
+                return INVALID;
             }
 
-            return 0;
+            return UNDECIDED;
         }
 
         public override string GetDisplayString()

@@ -196,18 +196,18 @@ namespace FENLALIO
         }
 
         /// <summary>
-        /// Returns 0 when the frame is too short, shorter than its own length field or that field is
-        /// too small to hold the end marker, 2 when the end marker is missing, and 1 when the frame
-        /// is complete.
+        /// Returns UNDECIDED when the frame is too short, shorter than its own length field or that
+        /// field is too small to hold the end marker, INVALID when the end marker is missing, and
+        /// VALID when the frame is complete.
         /// </summary>
         public override int IsValid(byte[] tc, int len)
         {
             if (len < 7)
-                return 0;
+                return UNDECIDED;
 
-            _mg = SYLAVIOConstants.BCDtoHEX((int)tc[2]);
-            _gp = SYLAVIOConstants.BCDtoHEX((int)tc[3]);
-            _loc = SYLAVIOConstants.BCDtoHEX((int)tc[4]);
+            _mg = SYLAVIOConstants.BCDtoHEX(tc[2]);
+            _gp = SYLAVIOConstants.BCDtoHEX(tc[3]);
+            _loc = SYLAVIOConstants.BCDtoHEX(tc[4]);
 
             // The length is big-endian across bytes 5 and 6, so 0x01 0x2C means 300.
             int rl = tc[5];
@@ -215,13 +215,13 @@ namespace FENLALIO
             rl += tc[6];
 
             if ((len < rl) || (rl < 3))
-                return 0;
+                return UNDECIDED;
 
             // The '*' end marker sits three bytes before the stated length.
             if (tc[rl - 3] != (byte)'*')
-                return 2;       //found the correct start, but lost the end
+                return INVALID;       //found the correct start, but lost the end
 
-            return 1;
+            return VALID;
         }
 
         public override bool HasClockCommo()
@@ -251,7 +251,7 @@ namespace FENLALIO
         {
             Group gp;
             Location loc = IMSITarget(out gp);
-            DateTime tn = new DateTime();
+            DateTime tn;
             bool stayin = true;
             TimeSpan ts;
 
@@ -341,7 +341,7 @@ namespace FENLALIO
         {
             Group gp;
             Location loc = IMSITarget(out gp);
-            DateTime tn = new DateTime();
+            DateTime tn;
             bool stayin = true;
             TimeSpan ts;
             int CPRerrorCode = 0;

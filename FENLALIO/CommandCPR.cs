@@ -37,7 +37,7 @@ namespace FENLALIO
 			theASCIIBufferIDX = Math.Min(ct, theASCIIBuffer.Length);
 			Array.Copy(tc, theASCIIBuffer, theASCIIBufferIDX);
 			RecieveTime = DateTime.Now;
-			return 0;
+			return UNDECIDED;
 		}
 
 		/// <summary>

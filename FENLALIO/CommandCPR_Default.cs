@@ -29,7 +29,7 @@ namespace FENLALIO
 			// If today is already a Sunday the loop never runs and today itself is the start of
 			// the week. Otherwise it steps back at most six days, so on a Wednesday it goes back
 			// three days.
-			while((int)today.DayOfWeek!=(int)DayOfWeek.Sunday)
+			while(today.DayOfWeek!=DayOfWeek.Sunday)
 				today = today.AddDays(-1);
 			
 			

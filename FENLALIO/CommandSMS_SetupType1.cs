@@ -48,10 +48,10 @@ namespace FENLALIO
             // 7 for the defaults, 6 for the clock and 5 more. The caller needs this to match what
             // is sent.
             if (len == 150 + 3)
-                return 1;
+                return VALID;
             if (len > 150 + 3)
-                return 2;
-            return 0;
+                return INVALID;
+            return UNDECIDED;
         }  // IsValid
 
         /// <summary>
@@ -96,8 +96,7 @@ namespace FENLALIO
             s2[len++] = SYLAVIOConstants.CodePageNumber(this._group.theDefaultPlan.GetDefaultPlan(4));
             s2[len++] = SYLAVIOConstants.CodePageNumber(this._group.theDefaultPlan.GetDefaultPlan(5));
             s2[len++] = SYLAVIOConstants.CodePageNumber(this._group.theDefaultPlan.GetDefaultPlan(6));
-            DateTime dt = new DateTime();
-            dt = DateTime.Now;
+            DateTime dt = DateTime.Now;
             // The year is sent as an offset from 2000 and the parser adds 2000 back, so years
             // outside 2000-2099 do not survive the round trip.
             s2[len++] = SYLAVIOConstants.CodePageNumber(dt.Year - 2000);

@@ -42,10 +42,10 @@ namespace FENLALIO
         public override int IsValid(byte[] tc, int len)
         {
             if (len == 130 + 9 + 4)
-                return 1;
+                return VALID;
             if (len > 130 + 9 + 4)
-                return 2;
-            return 0;
+                return INVALID;
+            return UNDECIDED;
         }  // IsValid
 
         /// <summary>

@@ -76,35 +76,35 @@ namespace FENLALIO
         public override int IsValid(byte[] tc, int len)
         {
             if (tc[0] != '$')
-                return 0;
+                return UNDECIDED;
             if (tc[1] != 'X')
-                return 0;
+                return UNDECIDED;
             if (tc[9] != '3')
-                return 0;
+                return UNDECIDED;
             _hasdp9 = false;
             int i = 10;
             // This walks the entries as plan number, step count and steps until a '*'. The bounds
-            // checks return 0 instead of reading past len or the array.
+            // checks return UNDECIDED instead of reading past len or the array.
             while (true)
             {
                 if (i + 1 >= len || i + 1 >= tc.Length)
-                    return 0;
+                    return UNDECIDED;
                 char dpn = SYLAVIOConstants.DecodePageNumber((char)tc[i++]);
                 char numSteps = SYLAVIOConstants.DecodePageNumber((char)tc[i++]);
                 if (dpn == 9)
                     _hasdp9 = true;
                 i += (2 * numSteps);
                 if (i >= len || i >= tc.Length)
-                    return 0;
+                    return UNDECIDED;
                 if (tc[i] == '*')
                     break;
                 if (i > len - 2)
                 {
-                    return 0;
+                    return UNDECIDED;
                 }
             }
 
-            return 1;
+            return VALID;
         }  // IsValid
 
         public bool HasDayplan9

@@ -8,7 +8,7 @@ namespace FENLALIO
 		public CommandSMS_SetupType4(Group gp, Location loc) : base(gp, loc)
 		{ }
 		public override int IsValid(byte[] tc, int len)
-		{ return 0; }
+		{ return UNDECIDED; }
 
 		/// <summary>
 		/// The frame is built in st, then BuildCP22_CRC gets it with the caller's buffer s, and its

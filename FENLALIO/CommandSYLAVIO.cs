@@ -14,6 +14,10 @@ namespace FENLALIO
     /// </summary>
     public class CommandSYLAVIO
     {
+        // The values every IsValid returns.
+        public const int UNDECIDED = 0;
+        public const int VALID = 1;
+        public const int INVALID = 2;
 
         protected int SendMeLength;
         protected DateTime CountDown;
@@ -61,7 +65,6 @@ namespace FENLALIO
             CountDown = new DateTime();
             SendMeLength = 0;
             IMSI = null;
-            _startTime = new DateTime();
             _startTime = DateTime.Now;
         }
         public CommandSYLAVIO(Location loc)
@@ -77,7 +80,6 @@ namespace FENLALIO
             CountDown = new DateTime();
             SendMeLength = 0;
             IMSI = null;
-            _startTime = new DateTime();
             _startTime = DateTime.Now;
             IPAddress = loc.IPAddress;
         }
@@ -113,7 +115,6 @@ namespace FENLALIO
             CountDown = new DateTime();
             SendMeLength = 0;
             IMSI = null;
-            _startTime = new DateTime();
             _startTime = DateTime.Now;
             IPAddress = (loc == null) ? null : loc.IPAddress;
         }
@@ -130,7 +131,6 @@ namespace FENLALIO
             CountDown = new DateTime();
             SendMeLength = 0;
             IMSI = null;
-            _startTime = new DateTime();
             _startTime = DateTime.Now;
         }
         /// <summary>
@@ -154,7 +154,6 @@ namespace FENLALIO
                 SendMe[i] = tc.SendMe[i];
             }
             IMSI = null;
-            _startTime = new DateTime();
             _startTime = DateTime.Now;
             _clientsocket = tc._clientsocket;
         }
@@ -171,7 +170,6 @@ namespace FENLALIO
             CountDown = new DateTime();
             SendMeLength = 0;
             IMSI = null;
-            _startTime = new DateTime();
             _startTime = DateTime.Now;
         }
         public CommandSYLAVIO(int mg, int gp, int loc)
@@ -187,7 +185,6 @@ namespace FENLALIO
             CountDown = new DateTime();
             SendMeLength = 0;
             IMSI = null;
-            _startTime = new DateTime();
             _startTime = DateTime.Now;
         }
 
@@ -208,7 +205,6 @@ namespace FENLALIO
             }
             SendMeLength = len;
             IMSI = null;
-            _startTime = new DateTime();
             _startTime = DateTime.Now;
         }
 
@@ -337,7 +333,6 @@ namespace FENLALIO
         public virtual bool ControlLoop()
         {
             DateTime CurrentTime;
-            CurrentTime = new DateTime();
 
             NetworkStream serverStream;
             TimeSpan ts;
@@ -437,12 +432,12 @@ namespace FENLALIO
 
         public virtual int IsValid(byte[] tc, int len)
         {
-            return (0);
+            return UNDECIDED;
         }
 
         public virtual int IsValid(char[] tc, int len)
         {
-            return (0);
+            return UNDECIDED;
         }
 
         public void Abort()

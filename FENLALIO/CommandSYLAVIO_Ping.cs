@@ -26,7 +26,7 @@ namespace FENLALIO
         public override int IsValid( Byte[] tc, int len )
         {
             if ( len < 10 )
-                return 0;
+                return UNDECIDED;
 
             _mg = tc[3];
 
@@ -35,9 +35,9 @@ namespace FENLALIO
             _loc = tc[5];
 
             if ( tc[9] != '#' )
-                return 2;
+                return INVALID;
 
-            return 1;
+            return VALID;
 
         }
 
@@ -61,10 +61,10 @@ namespace FENLALIO
         public override int IsValid( Byte[] tc, int len )
         {
             if ( len < 12 )
-                return 0;
+                return UNDECIDED;
 
             if ( tc[11] != '#' )
-                return 2;
+                return INVALID;
 
             GetClockType( tc );
             CityCode = tc[3];
@@ -74,7 +74,7 @@ namespace FENLALIO
             _gp = tc[6];
             _loc = tc[7];
 
-            return 1;
+            return VALID;
         }
 
         private void GetClockType( Byte[] tc )

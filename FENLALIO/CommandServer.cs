@@ -5,11 +5,6 @@ namespace FENLALIO
 {
     public class CommandServer : CommandSYLAVIO
     {
-        // The values every IsValid returns.
-        public const int UNDECIDED = 0;
-        public const int VALID = 1;
-        public const int INVALID = 2;
-
         protected void Identify(FileData fd)
         {
             theMasterGroup = fd.FindMasterGroup(this._mg);

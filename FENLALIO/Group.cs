@@ -388,11 +388,7 @@ namespace FENLALIO
 
         public CommandSYLAVIO GetCompleteSetup(Location loc)
         {
-            byte[] theClockData = new byte[SYLAVIOConstants.AP22_LENGTH];
-
-            CommandSYLAVIO rtrn = new CommandCP22_Write(this, loc);
-
-            return rtrn;
+            return new CommandCP22_Write(this, loc);
         }
 
         private void DeleteLocation(int locn)
@@ -633,22 +629,22 @@ namespace FENLALIO
 
             for (k = 0; k < dln; k++)
             {
-                int m, d;
+                int startYear, endYear;
                 AnnualPlanCPX thisap = new AnnualPlanCPX();
 
-                // Each annual entry is 7 bytes: BCD day, month and two-digit year for the start,
+                // Each annual entry is 7 bytes: BCD month, day and two-digit year for the start,
                 // then for the end, then the day plan number; years are taken as 2000 plus the BCD
                 // value.
-                int dm = SYLAVIOConstants.BCDtoHEX(tc[i++]);
-                int ym;
-                int sd = SYLAVIOConstants.BCDtoHEX(tc[i++]);
-                m = SYLAVIOConstants.BCDtoHEX(tc[i++]) + 2000;
-                ym = SYLAVIOConstants.BCDtoHEX(tc[i++]);
-                int ed = SYLAVIOConstants.BCDtoHEX(tc[i++]);
-                d = SYLAVIOConstants.BCDtoHEX(tc[i++]) + 2000;
+                int startMonth = SYLAVIOConstants.BCDtoHEX(tc[i++]);
+                int endMonth;
+                int startDay = SYLAVIOConstants.BCDtoHEX(tc[i++]);
+                startYear = SYLAVIOConstants.BCDtoHEX(tc[i++]) + 2000;
+                endMonth = SYLAVIOConstants.BCDtoHEX(tc[i++]);
+                int endDay = SYLAVIOConstants.BCDtoHEX(tc[i++]);
+                endYear = SYLAVIOConstants.BCDtoHEX(tc[i++]) + 2000;
                 byte dpn = tc[i++];
 
-                theAP.FindCreateAnnualPlan(MasterGroupNumber, GroupNumber, dpn, m, dm, sd, d, ym, ed);
+                theAP.FindCreateAnnualPlan(MasterGroupNumber, GroupNumber, dpn, startYear, startMonth, startDay, endYear, endMonth, endDay);
             }
             // Seven weekday default plan numbers follow, indexed 0..6.
             for (k = 0; k < 7; k++)
@@ -844,7 +840,6 @@ namespace FENLALIO
                 }
                 else
                 {
-                    GetDefaultPlan(tm);
                     if (dpn != GetDefaultPlan(tm))
                     {
                         theAC = new AnnualPlanCPX(tm, dpn);

@@ -32,13 +32,13 @@ namespace FENLALIO
             base.IsValid(tc, ct);
             // Once 92 or more characters are in, position 91 must be the '#' terminator, so a bad
             // frame is rejected before all 96 arrive.
-            if ((ct >= 92) && (theASCIIBuffer[91] != '#')) return 2;
+            if ((ct >= 92) && (theASCIIBuffer[91] != '#')) return INVALID;
             if (ct == 96)
             {
-                if (PassCRC(tc, ct)) return 1;
-                else return 2; // CRC fail
+                if (PassCRC(tc, ct)) return VALID;
+                else return INVALID; // CRC fail
             }
-            return 0;
+            return UNDECIDED;
         }
 
         public override void DrawMainTree(TreeView tv, TreeNode tn)
@@ -136,10 +136,10 @@ namespace FENLALIO
             }
             if (CommandLength == ct)
             {
-                if (PassCRC(tc, ct)) return 1;
-                else return 2; // CRC fail
+                if (PassCRC(tc, ct)) return VALID;
+                else return INVALID; // CRC fail
             }
-            return 0;
+            return UNDECIDED;
         }
 
         public override void DrawMainTree(TreeView tv, TreeNode tn)
@@ -239,7 +239,7 @@ namespace FENLALIO
             // A page time frame is always exactly 23 characters; any other count stays pending.
             if ((ct == 23))
             {
-                if(!PassCRC(tc, ct)) return 2; // CRC fail
+                if(!PassCRC(tc, ct)) return INVALID; // CRC fail
                 int yy1 = SYLAVIOConstants.DecodePageNumber(theASCIIBuffer[7]);
                 int mm1 = SYLAVIOConstants.DecodePageNumber(theASCIIBuffer[8]);
                 int dd1 = SYLAVIOConstants.DecodePageNumber(theASCIIBuffer[9]);
@@ -248,9 +248,9 @@ namespace FENLALIO
                 int s1 = SYLAVIOConstants.DecodePageNumber(theASCIIBuffer[12]);
                 // The year is stored as an offset from 2010, so a decoded 5 gives 2015.
                 PageTime = new DateTime(yy1+2010, mm1, dd1, h1, m1, s1);
-                return 1;
+                return VALID;
             }
-            return 0;
+            return UNDECIDED;
         }
 
         public override void DrawMainTree(TreeView tv, TreeNode tn)
@@ -283,13 +283,13 @@ namespace FENLALIO
             base.IsValid(tc, ct);
             // The terminator must sit 5 characters before the end, i.e. at position 14 for the
             // 19-character frame.
-            if ((ct >= (CommandLength - 4)) && (theASCIIBuffer[CommandLength - 5] != '#')) return 2;
+            if ((ct >= (CommandLength - 4)) && (theASCIIBuffer[CommandLength - 5] != '#')) return INVALID;
             if (ct == CommandLength)
             {
-                if (PassCRC(tc, ct)) return 1;
-                else return 2; // CRC fail
+                if (PassCRC(tc, ct)) return VALID;
+                else return INVALID; // CRC fail
             }
-            return 0;
+            return UNDECIDED;
         }
 
         public override void DrawMainTree(TreeView tv, TreeNode tn)

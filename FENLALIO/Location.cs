@@ -265,11 +265,6 @@ namespace FENLALIO
 
             _disabled = tc[i++] > 0;
 
-            if ( _disabled )
-            {
-                _disabled = true;
-            }
-
             k = tc[i++];
 
             if (i + k > len)
@@ -280,7 +275,7 @@ namespace FENLALIO
                 n[j] = (char)tc[i++];
             }
 
-            n[j] = (char)'\0';
+            n[j] = '\0';
 
             _name = new string(n, 0, j);
 
@@ -297,7 +292,7 @@ namespace FENLALIO
                 n[j] = (char)tc[i++];
             }
 
-            n[j] = (char)'\0';
+            n[j] = '\0';
 
             LocationType = new string(n, 0, j);
 
@@ -314,7 +309,7 @@ namespace FENLALIO
                 n[j] = (char)tc[i++];
             }
 
-            n[j] = (char)'\0';
+            n[j] = '\0';
 
             _ip = new string(n, 0, j);
 
@@ -409,8 +404,6 @@ namespace FENLALIO
             if ( ! _disabled )
             {
                 ValidateMe = true;
-
-                theLastValidate = DateTime.MinValue;
 
                 theLastValidate = DateTime.Now;
                 theLastValidate -= TimeSpan.FromMinutes( 15.0 );

@@ -261,7 +261,7 @@ namespace FENLALIO
                             theLocation.GetReadClock().AddDefaultPlan(dp);
                             i = 10 + 19 * 7;
                             int ckyear = SYLAVIOConstants.DecodePageNumber(RxBuffer[i++]) + 2000;
-                            int ckmonth = SYLAVIOConstants.DecodePageNumber(RxBuffer[i++]); ;
+                            int ckmonth = SYLAVIOConstants.DecodePageNumber(RxBuffer[i++]);
                             int ckday = SYLAVIOConstants.DecodePageNumber(RxBuffer[i++]);
                             int ckhour = SYLAVIOConstants.DecodePageNumber(RxBuffer[i++]);
                             int ckminute = SYLAVIOConstants.DecodePageNumber(RxBuffer[i++]);
@@ -397,7 +397,7 @@ namespace FENLALIO
                             forloc += SYLAVIOConstants.DecodePageNumber(RxBuffer[i++]);
                             i = 10;
                             int ckyear = SYLAVIOConstants.DecodePageNumber(RxBuffer[i++]) + 2000;
-                            int ckmonth = SYLAVIOConstants.DecodePageNumber(RxBuffer[i++]); ;
+                            int ckmonth = SYLAVIOConstants.DecodePageNumber(RxBuffer[i++]);
                             int ckday = SYLAVIOConstants.DecodePageNumber(RxBuffer[i++]);
                             int ckhour = SYLAVIOConstants.DecodePageNumber(RxBuffer[i++]);
                             int ckminute = SYLAVIOConstants.DecodePageNumber(RxBuffer[i++]);
@@ -424,6 +424,6 @@ namespace FENLALIO
                     break;
             }
         }
-    } // ParserSMS
+    } // ParserSMS2
 
 } // FENLALIO
