@@ -122,36 +122,36 @@ namespace LibraryRTCM2M
 
             RegistryKey k = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SYLAVIO Info");
 
-            Object obj = (object)k.GetValue("SQLIP");
-            Object obj2 = (object)k.GetValue("integratedsecurity");
-            Object obj3 = (object)k.GetValue("username");
-            Object obj4 = (object)k.GetValue("password");
-            Object obj5 = (object)k.GetValue("catalog");
-            if (obj != null)
+            Object sqlIP = k.GetValue("SQLIP");
+            Object integratedSecurity = k.GetValue("integratedsecurity");
+            Object username = k.GetValue("username");
+            Object password = k.GetValue("password");
+            Object catalog = k.GetValue("catalog");
+            if (sqlIP != null)
             {
                 // A value stored with a non-string registry type becomes null through the as cast.
-                _dataSource = ((obj as string));
+                _dataSource = sqlIP as string;
             }
-            if (obj2 != null)
+            if (integratedSecurity != null)
             {
                 // Only the exact lowercase "true" turns this on. Any other text, e.g. "True",
                 // means false.
-                if((obj2 as string) == "true")
+                if((integratedSecurity as string) == "true")
                     _integratedSecurity = true;
                 else
                     _integratedSecurity = false;
             }
-            if (obj3 != null)
+            if (username != null)
             {
-                _username = (obj3 as string);
+                _username = username as string;
             }
-            if (obj4 != null)
+            if (password != null)
             {
-                _password = (obj4 as string);
+                _password = password as string;
             }
-            if (obj5 != null)
+            if (catalog != null)
             {
-                _catalog = (obj5 as string);
+                _catalog = catalog as string;
             }
             k.Close();
         }
@@ -162,30 +162,22 @@ namespace LibraryRTCM2M
         public override void SaveFile()
         {
             RegistryKey k = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SYLAVIO Info");
-            Object obj =  _dataSource;
-            k.SetValue("SQLIP", obj);
+            k.SetValue("SQLIP", _dataSource);
             // In integrated mode the user name and password are not written, so earlier stored
             // ones survive and LoadFile still returns them.
             if (_integratedSecurity)
             {
-                Object obj2 = "true";
-                k.SetValue("integratedsecurity", obj2);
+                k.SetValue("integratedsecurity", "true");
             }
             else
             {
-                Object obj2 = "false";
-                k.SetValue("integratedsecurity", obj2);
+                k.SetValue("integratedsecurity", "false");
 
-                Object obj3 = _username;
-                k.SetValue("username", obj3);
+                k.SetValue("username", _username);
 
-                Object obj4 = _password;
-                k.SetValue("password", obj4);
+                k.SetValue("password", _password);
             }
-            {
-                Object obj5 = _catalog;
-                k.SetValue("catalog", obj5);
-            }
+            k.SetValue("catalog", _catalog);
             k.Close();
         }
     }
