@@ -19,7 +19,7 @@ namespace LibrarySQL
             // bound, so if it returns more than 11, indexing past the array throws.
             int[] theMasterGroupNumbers = new int[11];
             int n1, nums;
-            nums = f.GetMasterGroup(AgencyName, Password, connectionString, ref theMasterGroupNumbers);
+            nums = rtcsqlServer.GetMasterGroup(AgencyName, Password, connectionString, ref theMasterGroupNumbers);
             for (n1 = 0; n1 < nums; n1++)
             {
                 theMasterGroups.Add(new MasterGroup(theMasterGroupNumbers[n1]));
@@ -35,7 +35,7 @@ namespace LibrarySQL
             Int32[] gpnum;
             // The returned count bounds every output array. Each group's PC1 to PC3 and DPNS are
             // assigned before DecodeSQL, which reads them.
-            nums = f.GetGroup(AgencyName, Password, connectionString, mgn, out gname, out gpnum, out pc1, out pc2, out pc3, out dpname);
+            nums = rtcsqlServer.GetGroup(AgencyName, Password, connectionString, mgn, out gname, out gpnum, out pc1, out pc2, out pc3, out dpname);
             for (n1 = 0; n1 < nums; n1++)
             {
                 Group theGroup = new Group(gname[n1], mgn, gpnum[n1]);
@@ -66,7 +66,7 @@ namespace LibrarySQL
                 DateTime[] readtime;
                 string[] statusclock;
                 DateTime[] statustime;
-                locnums = f.GetLocation(AgencyName, Password, connectionString, mgn, gpn, out name, out StreetAddress, out locnum, out type, out clocktype, out assettag, out streetaddress, out imsi, out Latitudes, out Longitudes, out readclock, out readtime, out statusclock, out statustime);
+                locnums = rtcsqlServer.GetLocation(AgencyName, Password, connectionString, mgn, gpn, out name, out StreetAddress, out locnum, out type, out clocktype, out assettag, out streetaddress, out imsi, out Latitudes, out Longitudes, out readclock, out readtime, out statusclock, out statustime);
                 for (n1 = 0; n1 < locnums; n1++)
                 {
                     Location theLocation = new Location(mgn, gpn, name[n1], StreetAddress[n1], locnum[n1], type[n1]);
@@ -91,63 +91,63 @@ namespace LibrarySQL
 
         public void SaveReadData(Location loc)
         {
-            f.SaveReadData(AgencyName, Password, connectionString, loc.MasterGroupNumber, loc.GroupNumber, loc.LocationNumber, loc.GetReadClock().GetRxData(), loc.GetReadClock().ReadTime);
+            rtcsqlServer.SaveReadData(AgencyName, Password, connectionString, loc.MasterGroupNumber, loc.GroupNumber, loc.LocationNumber, loc.GetReadClock().GetRxData(), loc.GetReadClock().ReadTime);
         }
         public void SaveReadData(Location loc,DateTime dt)
         {
-            f.SaveReadData(AgencyName, Password, connectionString, loc.MasterGroupNumber, loc.GroupNumber, loc.LocationNumber, loc.GetReadClock().GetRxData(), dt);
+            rtcsqlServer.SaveReadData(AgencyName, Password, connectionString, loc.MasterGroupNumber, loc.GroupNumber, loc.LocationNumber, loc.GetReadClock().GetRxData(), dt);
         }
         public void SaveStatusData(Location loc, DateTime dt)
         {
-            f.SaveStatusData(AgencyName, Password, connectionString, loc.MasterGroupNumber, loc.GroupNumber, loc.LocationNumber, loc.GetStatusClock().StatusData, dt);
+            rtcsqlServer.SaveStatusData(AgencyName, Password, connectionString, loc.MasterGroupNumber, loc.GroupNumber, loc.LocationNumber, loc.GetStatusClock().StatusData, dt);
         }
 
         public void SaveData(Location loc, int newnum)
         {
             // LocationNumber is passed twice, once as part of the key and once as a field value;
             // newnum is passed through to the service unchanged.
-            f.SaveLocationData(AgencyName, Password, connectionString, loc.MasterGroupNumber, loc.GroupNumber, loc.LocationNumber, loc.LocationType, loc.Name, loc.LocationNumber, loc.IPAddress, loc.ClockType, loc.AssetTag, loc.StreetAddress, loc.IMSI, loc.Latitude, loc.Longitude, loc.GetReadClock().GetRxData(), loc.GetReadClock().ReadTime, loc.GetStatusClock().StatusData, loc.GetStatusClock().StatusTime, newnum);
+            rtcsqlServer.SaveLocationData(AgencyName, Password, connectionString, loc.MasterGroupNumber, loc.GroupNumber, loc.LocationNumber, loc.LocationType, loc.Name, loc.LocationNumber, loc.IPAddress, loc.ClockType, loc.AssetTag, loc.StreetAddress, loc.IMSI, loc.Latitude, loc.Longitude, loc.GetReadClock().GetRxData(), loc.GetReadClock().ReadTime, loc.GetStatusClock().StatusData, loc.GetStatusClock().StatusTime, newnum);
         }
         public void SaveData(Group gp, int newnum)
         {
             // BuildSQL runs before the call so that PC1 to PC3 and DPNS reflect the group's
             // current state when they are sent.
             gp.BuildSQL();
-            f.SaveGroupData(AgencyName, Password, connectionString, gp.MasterGroupNumber, gp.GroupNumber, gp.GroupName, gp.PC1, gp.PC2, gp.PC3, gp.DPNS, newnum);
+            rtcsqlServer.SaveGroupData(AgencyName, Password, connectionString, gp.MasterGroupNumber, gp.GroupNumber, gp.GroupName, gp.PC1, gp.PC2, gp.PC3, gp.DPNS, newnum);
         }
         public void FindCreateMasterGroup(Int32 mgn)
         {
-            f.FindCreateMasterGroup(AgencyName, Password, connectionString, mgn);
+            rtcsqlServer.FindCreateMasterGroup(AgencyName, Password, connectionString, mgn);
         }
         public void FindCreateGroup(Int32 mgn, Int32 gpn)
         {
-            f.FindCreateGroup(AgencyName, Password, connectionString, mgn, gpn);
+            rtcsqlServer.FindCreateGroup(AgencyName, Password, connectionString, mgn, gpn);
         }
         public void FindCreateLocation(Int32 mgn, Int32 gpn,Int32 locn)
         {
-            f.FindCreateLocation(AgencyName, Password, connectionString, mgn, gpn, locn);
+            rtcsqlServer.FindCreateLocation(AgencyName, Password, connectionString, mgn, gpn, locn);
         }
         public void Delete()
         {
-            f.DeleteAgencyData(AgencyName, Password, connectionString);
+            rtcsqlServer.DeleteAgencyData(AgencyName, Password, connectionString);
         }
         public void Delete(MasterGroup mg)
         {
-            f.DeleteMasterGroup(AgencyName, Password, connectionString, mg.MasterGroupNumber);
+            rtcsqlServer.DeleteMasterGroup(AgencyName, Password, connectionString, mg.MasterGroupNumber);
         }
         public void Delete(Group gp)
         {
-            f.DeleteGroup(AgencyName, Password, connectionString, gp.MasterGroupNumber, gp.GroupNumber);
+            rtcsqlServer.DeleteGroup(AgencyName, Password, connectionString, gp.MasterGroupNumber, gp.GroupNumber);
         }
         public void Delete(Location loc)
         {
-            f.DeleteLocation(AgencyName, Password, connectionString, loc.MasterGroupNumber, loc.GroupNumber, loc.LocationNumber);
+            rtcsqlServer.DeleteLocation(AgencyName, Password, connectionString, loc.MasterGroupNumber, loc.GroupNumber, loc.LocationNumber);
         }
         public void FillIMSI(ref List<string> theIMSI)
         {
             Int32 nums,n1;
             string[] imsis;
-            nums = f.GetIMSI(AgencyName, Password, connectionString, out imsis);
+            nums = rtcsqlServer.GetIMSI(AgencyName, Password, connectionString, out imsis);
             // Appends to the caller's list without clearing it, so calling twice adds duplicates.
             for (n1 = 0; n1 < nums; n1++)
             {
@@ -156,22 +156,22 @@ namespace LibrarySQL
         }
         public void SendBulk(ref string[] s)
         {
-            f.SendBulk(AgencyName, Password, connectionString, ref s);
+            rtcsqlServer.SendBulk(AgencyName, Password, connectionString, ref s);
         }
 
         public void ReadBulk(out Int32[] mgnum, out Int32[] gpnum,out string[] gname, out string[] t1, out string[] t2, out string[] t3, out string[] dpnames)
         {
-            f.ReadBulk(AgencyName, Password, connectionString, out mgnum,out gpnum,out gname, out t1, out t2, out t3, out dpnames);
+            rtcsqlServer.ReadBulk(AgencyName, Password, connectionString, out mgnum,out gpnum,out gname, out t1, out t2, out t3, out dpnames);
         }
 
         public void ReadBulk2(out Int32[] mgnum, out Int32[] gpnum, out string[] gname)
         {
-            f.ReadBulk2(AgencyName, Password, connectionString, out mgnum, out gpnum, out gname);
+            rtcsqlServer.ReadBulk2(AgencyName, Password, connectionString, out mgnum, out gpnum, out gname);
         }
 
         public void ReadGroupData(Int32 mgn, Int32 gpn, out string t1, out string t2, out string t3, out string dpnames)
         {
-            f.ReadGroupData(AgencyName, Password, connectionString, mgn, gpn, out t1, out t2, out t3, out dpnames);
+            rtcsqlServer.ReadGroupData(AgencyName, Password, connectionString, mgn, gpn, out t1, out t2, out t3, out dpnames);
         }
 
         public List<Location> ReadLocationBulk()
@@ -193,7 +193,7 @@ namespace LibrarySQL
                 DateTime[] readtime;
                 string[] statusclock;
                 DateTime[] statustime;
-                locnums = f.ReadLocationBulk(AgencyName, Password, connectionString, out name, out StreetAddress, out mgnum,out gpnum, out locnum, out type, out clocktype, out assettag, out streetaddress, out imsi, out Latitudes, out Longitudes, out readclock, out readtime, out statusclock, out statustime);
+                locnums = rtcsqlServer.ReadLocationBulk(AgencyName, Password, connectionString, out name, out StreetAddress, out mgnum,out gpnum, out locnum, out type, out clocktype, out assettag, out streetaddress, out imsi, out Latitudes, out Longitudes, out readclock, out readtime, out statusclock, out statustime);
                 for (n1 = 0; n1 < locnums; n1++)
                 {
                     // Unlike ReadLocations, each row carries its own master group and group
@@ -221,9 +221,9 @@ namespace LibrarySQL
             AgencyName = agency;
             Password = password;
             connectionString = conn;
-            f = new RTCSQLServer();
+            rtcsqlServer = new RTCSQLServer();
             GetURL urls = new GetURL();
-            f.Url = urls.rtcsqlserver;
+            rtcsqlServer.Url = urls.rtcsqlserver;
         }
         /// <summary>
         /// AgencyName and Password stay null with this constructor and the parameterless one, and
@@ -232,9 +232,9 @@ namespace LibrarySQL
         public RTCSQL(string conn)
         {
             connectionString = conn;
-            f = new RTCSQLServer();
+            rtcsqlServer = new RTCSQLServer();
             GetURL urls = new GetURL();
-            f.Url = urls.rtcsqlserver;
+            rtcsqlServer.Url = urls.rtcsqlserver;
         }
         /// <summary>
         /// The connection string comes from SQLConnectionM2M. Each constructor points the service
@@ -244,9 +244,9 @@ namespace LibrarySQL
         {
             SQLConnectionM2M conn = new SQLConnectionM2M();
             connectionString = conn.GetConnectionString();
-            f = new RTCSQLServer();
+            rtcsqlServer = new RTCSQLServer();
             GetURL urls = new GetURL();
-            f.Url = urls.rtcsqlserver;
+            rtcsqlServer.Url = urls.rtcsqlserver;
         }
 
         /// <summary>
@@ -478,7 +478,7 @@ namespace LibrarySQL
             // both returned and written to error. Otherwise error keeps the value the service gave.
             try
             {
-                theresult = f.TestConnection(AgencyName, Password, connectionString, out error);
+                theresult = rtcsqlServer.TestConnection(AgencyName, Password, connectionString, out error);
             }
             catch (Exception)
             {
@@ -498,7 +498,7 @@ namespace LibrarySQL
         private string connectionString;
         private string AgencyName;
         private string Password;
-        private RTCSQLServer f;
+        private RTCSQLServer rtcsqlServer;
         #endregion
         #region Initialization Routines
         private string GetConnectionString()
