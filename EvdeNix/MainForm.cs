@@ -11,10 +11,10 @@ namespace EvdeNix
     public partial class MainForm : Form
     {
         /// <summary>
-        /// rxBby holds the serial line still being received. SendMe holds a value waiting for the
+        /// rxLine holds the serial line still being received. SendMe holds a value waiting for the
         /// unit's "New setting:" prompt, and is empty when nothing is pending.
         /// </summary>
-        string rxBby, SendMe;
+        string rxLine, SendMe;
 
         string strMAC;
         string strHost;
@@ -58,7 +58,7 @@ namespace EvdeNix
         {
             // The port runs at 2400 baud, set in the designer. Reads wait at most 500 ms.
             serialPort1.ReadTimeout = 500;
-            rxBby = "";
+            rxLine = "";
             serialPort1.Open();
             SendMe = "";
             DisableBoxes();
@@ -247,11 +247,11 @@ namespace EvdeNix
                     break;
 
                 case 105:   // read serial
-                    rxBby = serialPort1.ReadExisting();
-                    if(rxBby.Length > 0)
+                    rxLine = serialPort1.ReadExisting();
+                    if(rxLine.Length > 0)
                     {
-                        listBox1.Items.Add("Received Back: " + rxBby);
-                        rxBby = "";
+                        listBox1.Items.Add("Received Back: " + rxLine);
+                        rxLine = "";
                     }
                     testMode = 107;
                     break;
@@ -491,7 +491,7 @@ namespace EvdeNix
         private void UpdateSYLAVIO()
         {
             int i;
-            char[] spliMe = { ':', ';' };
+            char[] separators = { ':', ';' };
 
             if(listBox1.Items.Contains("Running as configured."))
             {
@@ -512,16 +512,16 @@ namespace EvdeNix
             if(SendMe.Length > 0)
             {
                 // The "New setting:" prompt is not ended by a carriage return, so it stays in
-                // rxBby rather than being moved to the list. The pending value is written only
+                // rxLine rather than being moved to the list. The pending value is written only
                 // once that prompt appears, trimmed and ended with "\r".
-                if(rxBby.Contains("New setting:") == true)
+                if(rxLine.Contains("New setting:") == true)
                 {
                     string writeMe = SendMe.Trim();
                     writeMe = writeMe + "\r";
                     serialPort1.Write(writeMe);
                     listBox1.Items.Clear();
                     SendMe = "";
-                    rxBby = "";
+                    rxLine = "";
                 }
             }
 
@@ -531,7 +531,7 @@ namespace EvdeNix
                 {
                     if(log.Contains("Change serial number:"))
                     {
-                        i = log.LastIndexOfAny(spliMe) + 1;
+                        i = log.LastIndexOfAny(separators) + 1;
                         if(i > 0)
                         {
                             strMAC = log.Substring(i).Trim();
@@ -541,7 +541,7 @@ namespace EvdeNix
 
                     if(log.Contains("Change host name:"))
                     {
-                        i = log.LastIndexOfAny(spliMe) + 1;
+                        i = log.LastIndexOfAny(separators) + 1;
                         if(i > 0)
                         {
                             strHost = log.Substring(i).Trim();
@@ -551,7 +551,7 @@ namespace EvdeNix
 
                     if(log.Contains("Change static IP address:"))
                     {
-                        i = log.LastIndexOfAny(spliMe) + 1;
+                        i = log.LastIndexOfAny(separators) + 1;
                         if(i > 0)
                         {
                             strIP = log.Substring(i).Trim();
@@ -565,7 +565,7 @@ namespace EvdeNix
 
                     if(log.Contains("Change static gateway address:"))
                     {
-                        i = log.LastIndexOfAny(spliMe) + 1;
+                        i = log.LastIndexOfAny(separators) + 1;
                         if(i > 0)
                         {
                             strGateway = log.Substring(i).Trim();
@@ -575,7 +575,7 @@ namespace EvdeNix
 
                     if(log.Contains("Change static subnet mask:"))
                     {
-                        i = log.LastIndexOfAny(spliMe) + 1;
+                        i = log.LastIndexOfAny(separators) + 1;
                         if(i > 0)
                         {
                             strSubnet = log.Substring(i).Trim();
@@ -585,7 +585,7 @@ namespace EvdeNix
 
                     if(log.Contains("Change static primary DNS server:"))
                     {
-                        i = log.LastIndexOfAny(spliMe) + 1;
+                        i = log.LastIndexOfAny(separators) + 1;
                         if(i > 0)
                         {
                             strDNS = log.Substring(i).Trim();
@@ -859,15 +859,15 @@ namespace EvdeNix
             char rx;
             byte[] sendMe;
 
-            string alpha;
+            string received;
             if(serialPort1.BytesToRead > 0)
             {
-                alpha = serialPort1.ReadExisting();
-                // The serial text is built into lines in rxBby. Carriage return ends a line, NUL
+                received = serialPort1.ReadExisting();
+                // The serial text is built into lines in rxLine. Carriage return ends a line, NUL
                 // and LF are dropped, and tab becomes a space.
-                for(i = 0; i < alpha.Length; i++)
+                for(i = 0; i < received.Length; i++)
                 {
-                    rx = alpha[i];
+                    rx = received[i];
                     switch(rx)
                     {
                         // null
@@ -880,30 +880,30 @@ namespace EvdeNix
 
                         // RETURN
                         case '\r':
-                            if(rxBby.Contains("SYLAVIO TSC-E2")) listBox1.Items.Clear();
+                            if(rxLine.Contains("SYLAVIO TSC-E2")) listBox1.Items.Clear();
                             // ESC is handled as its own character, so only the "[2J" part of the
                             // ANSI clear-screen sequence reaches this buffer. Everything up to and
                             // including it is cut. For example, "[2JSYLAVIO TSC-E2" becomes
                             // "SYLAVIO TSC-E2". Seeing it also re-arms the trap button and clears
                             // trapPowerup.
-                            if(rxBby.Contains("[2J"))
+                            if(rxLine.Contains("[2J"))
                             {
                                 buttonTrap.Enabled = true;
                                 buttonDone.Enabled = false;
                                 trapPowerup = false;
                                 // Searching for "[2J" cannot match past the end, because the check
                                 // above has already found it.
-                                int ind = rxBby.IndexOf("[2J");
+                                int ind = rxLine.IndexOf("[2J");
                                 ind += 3;
-                                rxBby = rxBby.Substring(ind);
+                                rxLine = rxLine.Substring(ind);
                             }
-                            listBox1.Items.Add(rxBby);
-                            rxBby = "";
+                            listBox1.Items.Add(rxLine);
+                            rxLine = "";
                             break;
 
                         // tab
                         case '\t':
-                            rxBby = rxBby + " ";
+                            rxLine = rxLine + " ";
                             break;
 
                         // escape
@@ -915,16 +915,16 @@ namespace EvdeNix
 
                         // vertical tab
                         case (char)0x0b:
-                            rxBby = rxBby + rx;
+                            rxLine = rxLine + rx;
                             break;
 
                         // form feed
                         case (char)0x0c:
-                            rxBby = rxBby + rx;
+                            rxLine = rxLine + rx;
                             break;
 
                         default:
-                            rxBby = rxBby + rx;
+                            rxLine = rxLine + rx;
                             break;
                     }   // switch
 
@@ -934,7 +934,7 @@ namespace EvdeNix
 
                 // The check runs on the unfinished line after the whole chunk has been parsed, so
                 // the marker is seen even without a trailing carriage return.
-                if(rxBby.Contains("@P#"))
+                if(rxLine.Contains("@P#"))
                 {
                     sendMe = new byte[3];
                     // Only one byte, ESC, is written. The second array slot is never sent.
