@@ -80,47 +80,47 @@ namespace FENLALIO
 				}
 			}
 
-			// month is the seven-bit day mask built below. j2 and j3 receive the two time codes
+			// dayMask is the seven-bit day mask built below. j2 and j3 receive the two time codes
 			// from GetHourMinuteString.
-			byte month,bit,temp,j2,j3;
+			byte dayMask,bit,temp,j2,j3;
 			// Minutes are walked in rising order, so the output is sorted by time of day. Within
 			// one minute, the switch-on group is written before the switch-off group.
 			for(i=0;i<1440;i++)
 			{
 				// Day 0 (the first entry of plans) takes bit 64 and day 6 takes bit 1. On-steps at
 				// the same minute on days 0 and 6 give 64|1 = 65.
-				month=0;bit=64;j2=0;j3=0;
+				dayMask=0;bit=64;j2=0;j3=0;
 				for(int j=0;j<7;j++)
 				{
-					if(v[j,i]==1)month|=bit;
+					if(v[j,i]==1)dayMask|=bit;
 					// After the seventh halving bit becomes 0. It is reset before the next loop,
 					// so that value is never used.
 					bit/=2;
 				}
 				// A zero mask means no day switches on at this minute. It is skipped, so Helper is
 				// never called with mask 0.
-				if(month!=0)
+				if(dayMask!=0)
 				{
 					// true requests the switch-on form of the time codes. The switch-off pass
 					// below uses false with the same minute.
 					Step.GetHourMinuteString(i,true,ref j2,ref j3);
                     // Helper returns how many bytes it wrote, 3 per letter triple, so idx stays at
                     // the next free byte.
-                    idx += Helper(s, idx, month, j2, j3);
+                    idx += Helper(s, idx, dayMask, j2, j3);
 				}
 				
 				// Same mask build as above, but for switch-off cells (value 2). j2 and j3 are not
 				// reset; GetHourMinuteString fills them again before they are used.
-				month=0;bit=64;
+				dayMask=0;bit=64;
 				for(int j=0;j<7;j++)
 				{
-					if(v[j,i]==2)month|=bit;
+					if(v[j,i]==2)dayMask|=bit;
 					bit/=2;
 				}
-				if(month!=0)
+				if(dayMask!=0)
 				{
 					Step.GetHourMinuteString(i,false,ref j2,ref j3);
-                    idx += Helper(s, idx, month, j2, j3);
+                    idx += Helper(s, idx, dayMask, j2, j3);
 				}
 			}
 

@@ -41,7 +41,7 @@ namespace FENLALIO
         /// </summary>
         /// <param name="tc">The transmitted command to validate</param>
         /// <param name="len">Length of the string</param>
-        /// <returns>2 if longer than a Type 1 command, 0 if invalid, 1 if valid</returns>
+        /// <returns>INVALID if longer than a Type 1 command, UNDECIDED if shorter, VALID if valid</returns>
         public override int IsValid(byte[] tc, int len)
         {
             // 153 is the body length before '$' is added: 9 header characters, 126 for the plans,

@@ -38,7 +38,7 @@ namespace FENLALIO
         /// </summary>
         /// <param name="tc">The transmitted command to validate</param>
         /// <param name="len">Length of the string</param>
-        /// <returns>2 if longer than a Type 2 command, 0 if invalid, 1 if valid</returns>
+        /// <returns>INVALID if longer than a Type 2 command, UNDECIDED if shorter, VALID if valid</returns>
         public override int IsValid(byte[] tc, int len)
         {
             if (len == 130 + 9 + 4)

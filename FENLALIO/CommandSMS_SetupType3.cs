@@ -70,8 +70,8 @@ namespace FENLALIO
         /// <param name="tc">the transmitted command</param>
         /// <param name="len">length of the byte in the transmitted command</param>
         /// <returns>
-        /// 0 if bad
-        /// 1 if good
+        /// UNDECIDED if bad
+        /// VALID if good
         /// </returns>
         public override int IsValid(byte[] tc, int len)
         {
