@@ -191,7 +191,6 @@ namespace EvdeNix
                     // closing in case 7.
                     if(testCount-- >= 0)
                     {
-                        ASCII = Encoding.ASCII;
                         log = ASCII.GetString(sendMe).Substring(0, ct);
                         log = log + DateTime.Now.ToLongTimeString() + ".";
                         listBox1.Items.Add("Read write test: " + log);
